@@ -1,0 +1,10 @@
+namespace Peltalix.DailyRewardSystem.Data.Rewards
+{
+    public class GemReward : Reward
+    {
+        /// <summary>
+        /// The Id string is separate from the FullName key used for sprites.
+        /// </summary>
+        public override string Id => "GemReward";
+    }
+}

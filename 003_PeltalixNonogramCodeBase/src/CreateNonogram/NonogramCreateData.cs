@@ -1,0 +1,6 @@
+namespace Peltalix.Nonogram.CodeBase.CreateNonogram
+{
+    public class NonogramCreateData
+    {
+    }
+}
