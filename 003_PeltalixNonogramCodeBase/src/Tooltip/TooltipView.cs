@@ -54,7 +54,7 @@ namespace Peltalix.Nonogram.CodeBase.Tooltip
 	        _tooltip.transform.localScale = _defaultLocalScale;
 	        _videoPlayer.Play();            
 	        _tooltip.transform.ToLocalScale(Vector3.one, _timeForShowing)
-		        .SetEasy(Peltalix.Tools.Tween.Data.Easy.OutBack);
+		        .SetEasy(Peltalix.Tools.Tween.Data.Easy.EaseOutBack);
         }
 
         /// <summary>

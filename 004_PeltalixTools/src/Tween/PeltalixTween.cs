@@ -91,6 +91,27 @@ namespace Peltalix.Tools.Tween
             tween.Start();
             return tween;
         }
+
+        public static FloatToTween ToFloat(this float startValue, float endValue, float duration)
+        {
+            var tween = new FloatToTween(startValue, endValue, duration);
+            tween.Start();
+            return tween;
+        }
+
+        public static AnchoredPositionTween ToAnchorMove(this RectTransform target, Vector2 endValue, float duration)
+        {
+            var tween = new AnchoredPositionTween(target, endValue, duration);
+            tween.Start();
+            return tween;
+        }
+
+        public static ColorTween ToAlpha(this Graphic target, float alpha, float duration)
+        {
+            var endValue = target.color;
+            endValue.a = alpha;
+            return target.ToColor(endValue, duration);
+        }
     }
 
     /// <summary>

@@ -50,7 +50,7 @@ namespace Peltalix.DailyRewardSystem.Realisation.Score
             _tween?.Stop();
             // Counts the text to the new total over the value 2 with InOutBack easing.
             _tween = PeltalixTween.ToTextCounter(ScoreText, score, 2)
-                .SetEasy(Easy.InOutBack);
+                .SetEasy(Easy.EaseInOutBack);
         }
     }
 }

@@ -108,7 +108,7 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Views
 
             // _state is only set through OnChangeState after registration, so the branches below
             // depend on the state controller having pushed a state by this frame.
-            if (_state == GameplayState.Play)
+            if (_state == GameplayState.Gameplay)
             {
                 float size = GetPreviewSize();
                 // The preview is a square sized to the smaller of the row hint width and the
@@ -136,7 +136,7 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Views
             
             _zoom.OnZoom += HandleZoom;
 
-            if (_state == GameplayState.Play)
+            if (_state == GameplayState.Gameplay)
             {
                 // Anchors are stretched first, then canvases are forced to update, and only then
                 // are the hint views given the rects and scale factor. Reordering these steps can
@@ -216,7 +216,7 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Views
                 new GridObject[_maxRowHints + nonogramData.Width, _maxColumnHints + nonogramData.Height];
 
             //fill hints
-            if (_state == GameplayState.Play)
+            if (_state == GameplayState.Gameplay)
             {
                 for (var i = 0; i < nonogramData.Width; i++)
                 {

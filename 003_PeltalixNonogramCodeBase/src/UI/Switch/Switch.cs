@@ -81,7 +81,7 @@ namespace Peltalix.Nonogram.CodeBase.UI.Switch
             _tween?.Stop(false);
             float duration = instant ? 0 : _switchDuration;
             _tween = _switchImage.transform.ToPosition(target.position, duration)
-                .SetEasy(Easy.InBack);
+                .SetEasy(Easy.EaseInBack);
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Peltalix.DI;
 using Peltalix.Nonogram.CodeBase.NonogramLogic.Services.Api;
+using Peltalix.Nonogram.CodeBase.NonogramLogic.Views;
 using Peltalix.Nonogram.CodeBase.NonogramLogic.Views.CanvasGrid;
 using Peltalix.Nonogram.CodeBase.NonogramLogic.Views.Interfaces;
 using UnityEngine;

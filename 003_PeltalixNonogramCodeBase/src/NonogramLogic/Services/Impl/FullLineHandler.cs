@@ -99,7 +99,7 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Services.Impl
 
                 }
                 else if(cell.IsEmpty == 0)
-                    cell.SetEmptyState(true, set2D: false);
+                    cell.SetEmptyState(true);
             }
         }
     }

@@ -71,7 +71,7 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Services.Impl
             Amount--;
 
             // Row or column orientation is picked at random for each hint.
-            var hintType = EnumExtensions.GetRandom<HintType>();
+            var hintType = EnumExtensions.GetRandom();
             SelectCells(hintType, AmountCellsForHint);
             
             // The save copies the current board after the revealed cells are applied, so the

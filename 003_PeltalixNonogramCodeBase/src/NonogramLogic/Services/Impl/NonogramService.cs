@@ -62,7 +62,7 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Services.Impl
             _filedClickHandler.OnEndAction += OnEndAction;
             _filedClickHandler.OnStartAction += OnStartAction;
             // Win and undo handlers are wired only if the state is Default when Initialize runs.
-            if (_state == GameplayState.Default)
+            if (_state == GameplayState.Gameplay)
             {
                 _mistakeHandler.OnFixedMistake += ShowWinPopupIfComplete;
                 _moveBack.OnMoveBack += OnMoveBack;
@@ -200,7 +200,7 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Services.Impl
 
         private void ShowWinPopupIfComplete()
         {
-            if (_state == GameplayState.Default)
+            if (_state == GameplayState.Gameplay)
             {
                 if (CheckResult())
                 {
@@ -256,9 +256,9 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Services.Impl
             {
                 data = CellData.GetColorCellData(_palette.SelectedColorIndex.Value);
             }
-            cell.SetData(data, isDeleting ? AnimationType.Click : AnimationType.ClickWithInitialZoom, false);
+            cell.SetData(data, isDeleting ? AnimationType.None : AnimationType.Tap, false);
             _sound.Play(SoundType.Click1);
-            if (_state == GameplayState.Default)
+            if (_state == GameplayState.Gameplay)
             {
                 // Only painting triggers the full-line check, never clearing.
                 if (_settings.AutoCloseCompletedLines && isDeleting == false)

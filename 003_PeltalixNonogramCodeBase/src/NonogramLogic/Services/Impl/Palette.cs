@@ -74,7 +74,7 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Services.Impl
         /// </summary>
         public void AddColor(Color color)
         {
-            if (_state == GameplayState.Default)
+            if (_state == GameplayState.Gameplay)
             {
                 Debug.LogError("Can't add color to default nonogram");
                 return;
@@ -90,7 +90,7 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Services.Impl
         
         public void RemoveColor(Color color)
         {
-            if (_state == GameplayState.Default)
+            if (_state == GameplayState.Gameplay)
             {
                 Debug.LogError("Can't add color to default nonogram");
                 return;
@@ -105,7 +105,7 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Services.Impl
         
         public void UpdateColor(Color from, Color to)
         {
-            if (_state == GameplayState.Default)
+            if (_state == GameplayState.Gameplay)
             {
                 Debug.LogError("Can't add color to default nonogram");
                 return;

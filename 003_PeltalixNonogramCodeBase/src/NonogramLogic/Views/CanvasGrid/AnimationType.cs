@@ -1,7 +1,6 @@
 using Peltalix.Nonogram.CodeBase.NonogramLogic.Services.Impl;
 using UnityEngine;
 using Peltalix.Nonogram.CodeBase.NonogramLogic.Services.Api;
-using Peltalix.Nonogram.CodeBase.NonogramLogic.Views.UI;
 
 namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Views.CanvasGrid
 {

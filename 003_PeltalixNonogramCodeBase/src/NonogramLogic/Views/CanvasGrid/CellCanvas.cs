@@ -127,7 +127,7 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Views.CanvasGrid
             _colorFill.transform.localScale = Vector3.one * 0.7f;
 
             PeltalixTween.ToLocalScale(_colorFill.transform, Vector3.one, 0.5f)
-                .SetEasy(Peltalix.Tools.Tween.Data.Easy.OutBack);
+                .SetEasy(Peltalix.Tools.Tween.Data.Easy.EaseOutBack);
         }
     }
 }

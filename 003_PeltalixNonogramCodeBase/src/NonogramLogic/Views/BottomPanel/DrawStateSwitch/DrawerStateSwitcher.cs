@@ -37,7 +37,7 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Views.BottomPanel.DrawStateSw
         private void OnChangeState(bool isOn)
         {
             // On means Regular drawing; off means the Empty marking mode.
-            _cellDrawerState.SetDrawState(isOn ? DrawState.Regular : DrawState.Empty);
+            _cellDrawerState.SetDrawState(isOn ? DrawState.Color : DrawState.Empty);
         }
     }
 }

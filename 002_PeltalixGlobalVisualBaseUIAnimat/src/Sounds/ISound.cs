@@ -1,0 +1,7 @@
+namespace Peltalix.GlobalVisual.Sounds
+{
+    public interface ISound
+    {
+        void Play(SoundType type);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Peltalix.GlobalVisual.Sounds
+{
+    public enum SoundType
+    {
+        Click1 = 0
+    }
+}

@@ -1,0 +1,115 @@
+// Stand-in for Unity's UnityEngine.Networking.UnityWebRequest: a real GET on a background thread, sent to the
+// host in env UNITY_WEB_HOST (e.g. http://127.0.0.1:5080) in place of the URL's scheme and host:port. With no
+// UNITY_WEB_HOST it completes at once with a connection error and nothing leaves the machine.
+using System;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace UnityEngine.Networking
+{
+    public class DownloadHandler : IDisposable
+    {
+        public string text { get; internal set; }
+
+        public void Dispose()
+        {
+        }
+    }
+
+    public sealed class DownloadHandlerBuffer : DownloadHandler
+    {
+    }
+
+    public sealed class UnityWebRequestAsyncOperation
+    {
+        internal UnityWebRequestAsyncOperation(UnityWebRequest request)
+        {
+            webRequest = request;
+        }
+
+        public UnityWebRequest webRequest { get; }
+        public bool isDone => webRequest.isDone;
+    }
+
+    public class UnityWebRequest : IDisposable
+    {
+        public enum Result
+        {
+            InProgress = 0,
+            Success = 1,
+            ConnectionError = 2,
+            ProtocolError = 3,
+            DataProcessingError = 4
+        }
+
+        private static readonly HttpClient Client = new HttpClient();
+        private volatile bool _isDone;
+
+        public UnityWebRequest(string url, string method)
+        {
+            this.url = url;
+            this.method = method;
+        }
+
+        public string url { get; set; }
+        public string method { get; set; }
+        public DownloadHandler downloadHandler { get; set; }
+        public string error { get; private set; }
+        public Result result { get; private set; } = Result.InProgress;
+        public bool isDone => _isDone;
+
+        public static UnityWebRequest Get(string uri)
+        {
+            return new UnityWebRequest(uri, "GET") { downloadHandler = new DownloadHandlerBuffer() };
+        }
+
+        public UnityWebRequestAsyncOperation SendWebRequest()
+        {
+            var operation = new UnityWebRequestAsyncOperation(this);
+            string host = Environment.GetEnvironmentVariable("UNITY_WEB_HOST");
+
+            if (string.IsNullOrEmpty(host))
+            {
+                Finish(Result.ConnectionError, "Cannot connect to destination host", null);
+                return operation;
+            }
+
+            string target = host.TrimEnd('/') + new Uri(url).PathAndQuery;
+            Task.Run(() => Send(target));
+            return operation;
+        }
+
+        private async Task Send(string target)
+        {
+            try
+            {
+                using HttpResponseMessage response = await Client.GetAsync(target);
+                string body = await response.Content.ReadAsStringAsync();
+                int code = (int)response.StatusCode;
+                Finish(response.IsSuccessStatusCode ? Result.Success : Result.ProtocolError,
+                    response.IsSuccessStatusCode ? null : "HTTP/1.1 " + code + " " + response.ReasonPhrase, body);
+            }
+            catch (Exception e)
+            {
+                Finish(Result.ConnectionError, e.Message, null);
+            }
+        }
+
+        private void Finish(Result outcome, string errorText, string body)
+        {
+            error = errorText;
+
+            if (downloadHandler != null)
+            {
+                downloadHandler.text = body;
+            }
+
+            result = outcome;
+            _isDone = true;
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+}
