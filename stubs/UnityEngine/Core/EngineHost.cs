@@ -163,7 +163,6 @@ namespace UnityEngine
             Time.Advance();
             Input.NextFrame();
             BeforeEndOfFrame = true;
-            _context.Drain();
             foreach (MonoBehaviour mb in _behaviours.ToArray())
             {
                 if (!mb._destroyed && !mb._started && mb._awakened && mb.isActiveAndEnabled)
@@ -174,6 +173,8 @@ namespace UnityEngine
             SendMouseDown();
             RunMessage("Update");
             Coroutines.Step(false);
+            // Unity runs posted tasks after the Update coroutines (ScriptRunDelayedTasks).
+            _context.Drain();
             RunMessage("LateUpdate");
             Canvas.ForceUpdateCanvases();
             BeforeEndOfFrame = false;

@@ -1,8 +1,10 @@
 // Stand-in for Unity's UnityEngine.Networking.UnityWebRequest: a real GET on a background thread, sent to the
 // host in env UNITY_WEB_HOST (e.g. http://127.0.0.1:5080) in place of the URL's scheme and host:port. With no
-// UNITY_WEB_HOST it completes at once with a connection error and nothing leaves the machine.
+// UNITY_WEB_HOST it fails on the next frame (Unity never completes a request inside SendWebRequest) with a
+// connection error, and nothing leaves the machine.
 using System;
 using System.Net.Http;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
@@ -70,7 +72,7 @@ namespace UnityEngine.Networking
 
             if (string.IsNullOrEmpty(host))
             {
-                Finish(Result.ConnectionError, "Cannot connect to destination host", null);
+                SynchronizationContext.Current.Post(_ => Finish(Result.ConnectionError, "Cannot connect to destination host", null), null);
                 return operation;
             }
 
