@@ -240,12 +240,28 @@ namespace Peltalix.Player
             return "No active object named '" + name + "'";
         }
 
-        // The first active object with that name (exact, else ignoring case), scene and kept objects.
+        // The first active object with that name or path end `Parent/Child` (exact, else ignoring case).
         private static GameObject Find(string name)
         {
             List<GameObject> all = Active().ToList();
-            return all.FirstOrDefault(g => g.name == name)
-                ?? all.FirstOrDefault(g => string.Equals(g.name, name, StringComparison.OrdinalIgnoreCase));
+            return all.FirstOrDefault(g => Named(g, name, StringComparison.Ordinal))
+                ?? all.FirstOrDefault(g => Named(g, name, StringComparison.OrdinalIgnoreCase));
+        }
+
+        private static bool Named(GameObject go, string name, StringComparison comparison)
+        {
+            Transform at = go.transform;
+            string[] parts = name.Split('/');
+
+            for (int i = parts.Length - 1; i >= 0; i--, at = at.parent)
+            {
+                if (at == null || !string.Equals(at.name, parts[i], comparison))
+                {
+                    return false;
+                }
+            }
+
+            return true;
         }
 
         private static IEnumerable<GameObject> Active()

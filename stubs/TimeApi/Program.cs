@@ -3,9 +3,12 @@
 // Listens on 127.0.0.1 at the port from the first argument or TIMEAPI_PORT (default 5080).
 using System;
 using System.Globalization;
+using System.IO;
 using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using System.Text.Json;
+using System.Web;
 
 namespace Peltalix.TimeApi
 {
@@ -14,32 +17,48 @@ namespace Peltalix.TimeApi
         public static void Main(string[] args)
         {
             string port = args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("TIMEAPI_PORT") ?? "5080";
-            var listener = new HttpListener();
-            listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+            var listener = new TcpListener(IPAddress.Loopback, int.Parse(port));
             listener.Start();
             Console.WriteLine($"Time service on http://127.0.0.1:{port}/");
 
             while (true)
             {
-                HttpListenerContext context = listener.GetContext();
-                HttpListenerResponse response = context.Response;
-                string body = "{}";
+                using TcpClient client = listener.AcceptTcpClient();
 
-                if (context.Request.HttpMethod == "GET" && context.Request.Url.AbsolutePath == "/api/time/current/zone")
+                try
                 {
-                    body = Answer(context.Request.QueryString["timeZone"]);
-                    response.ContentType = "application/json";
+                    Serve(client.GetStream());
                 }
-                else
+                catch (IOException)
                 {
-                    response.StatusCode = 404;
+                    // The caller went away; serve the next one.
                 }
-
-                byte[] bytes = Encoding.UTF8.GetBytes(body);
-                response.ContentLength64 = bytes.Length;
-                response.OutputStream.Write(bytes, 0, bytes.Length);
-                response.Close();
             }
+        }
+
+        // One HTTP/1.1 request a connection: the request line and headers read, the answer written.
+        private static void Serve(NetworkStream stream)
+        {
+            var reader = new StreamReader(stream, Encoding.ASCII);
+            string[] request = (reader.ReadLine() ?? string.Empty).Split(' ');
+
+            while (!string.IsNullOrEmpty(reader.ReadLine()))
+            {
+            }
+
+            if (request.Length < 2)
+            {
+                return;
+            }
+
+            var url = new Uri("http://127.0.0.1" + request[1]);
+            bool found = request[0] == "GET" && url.AbsolutePath == "/api/time/current/zone";
+            byte[] body = Encoding.UTF8.GetBytes(found ? Answer(HttpUtility.ParseQueryString(url.Query)["timeZone"]) : "{}");
+            string head = $"HTTP/1.1 {(found ? "200 OK" : "404 Not Found")}\r\nContent-Type: application/json\r\n" +
+                $"Content-Length: {body.Length}\r\nConnection: close\r\n\r\n";
+            byte[] headBytes = Encoding.ASCII.GetBytes(head);
+            stream.Write(headBytes, 0, headBytes.Length);
+            stream.Write(body, 0, body.Length);
         }
 
         private static string Answer(string zoneId)

@@ -30,12 +30,6 @@ namespace Peltalix.Nonogram.CodeBase.Menu.CreateCustom
             base.OnEnable();
 
             _createNewNonogramButton.onClick.AddListener(OnCreateNewNonogram);
-        }
-
-        private void Start()
-        {
-            // Subscribed in Start but unsubscribed in OnDisable, so after the window is disabled
-            // and enabled again it no longer receives list updates.
             _customNonogramCreator.OnUpdateNonograms += OnUpdateNonograms;
         }
 
