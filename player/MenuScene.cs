@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Peltalix.DailyRewardSystem.Data;
 using Peltalix.DailyRewardSystem.Data.Rewards;
 using Peltalix.DailyRewardSystem.Realisation.DI;
@@ -40,6 +42,9 @@ namespace Peltalix.Player
                 {
                     _cheats = ScriptableObject.CreateInstance<CheatsData>();
                     _cheats.name = "CheatsData";
+                    // The tester's time offset in days (env CHEAT_DAYS), as set on the asset in the inspector.
+                    double.TryParse(Environment.GetEnvironmentVariable("CHEAT_DAYS"), NumberStyles.Float, CultureInfo.InvariantCulture, out double days);
+                    _cheats.AdditionalDateTime = TimeSpan.FromDays(days);
                 }
 
                 return _cheats;
