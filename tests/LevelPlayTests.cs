@@ -87,6 +87,8 @@ public class LevelPlayTests
         Assert.Contains("MistakesPopup", game.Run("wait 1", "show Windows"));
         game.Run("click ShowMistakesButton");
         Assert.Equal("x", Looks(game, "Cell_0_0"));
+        // The red highlight ends after 2 s and the cross gets its own colour back.
+        Assert.Contains("Empty image #808080FF", game.Run("wait 2", "show Cell_0_0"));
 
         game.Run("tap Cell_2_0", "wait 1", "click DontShowToggle", "click HideMistakesButton", "tap Cell_4_0");
         Assert.DoesNotContain("MistakesPopup", game.Run("wait 5", "show Windows"));

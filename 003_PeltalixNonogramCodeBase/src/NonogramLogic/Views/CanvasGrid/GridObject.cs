@@ -83,10 +83,10 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Views.CanvasGrid
         
         private IEnumerator DisableAnimation()
         {
-            // The highlight is stopped and the slot freed after 2 seconds whether or not it has
-            // finished.
+            // The highlight is stopped after 2 seconds, its OnComplete restoring the image, and the
+            // slot freed.
             yield return new WaitForSeconds(2f);
-            _tween?.Stop();
+            _tween?.Stop(true);
             _tween = null;
         }
     }
