@@ -73,11 +73,6 @@ namespace UnityEngine
         {
             m_Type0 = requiredComponent;
         }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent)
-        {
-            m_Type1 = requiredComponent2;
-        }
     }
 
     // Numbered as Unity numbers them; run order at boot is SubsystemRegistration first, AfterSceneLoad last.

@@ -28,7 +28,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour _owner;
-        internal IEnumerator _routine;
         internal readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
         internal bool _done;
         internal bool _endOfFrame;
@@ -44,7 +43,7 @@ namespace UnityEngine
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
-            var c = new Coroutine { _owner = owner, _routine = routine };
+            var c = new Coroutine { _owner = owner };
             c._stack.Push(routine);
             _running.Add(c);
             Advance(c);

@@ -155,8 +155,6 @@ namespace UnityEngine
         // A prefab root: outside every scene, never awakened or updated, kept across loads.
         public static GameObject CreateAsset(string name) => new GameObject(name, typeof(Transform), true);
 
-        public static T CreateAssetObject<T>() where T : ScriptableObject => ScriptableObject.CreateInstance<T>();
-
         public static void Frame()
         {
             InstallContext();

@@ -76,8 +76,6 @@ namespace UnityEngine
 
         internal bool IsAsset => transform.root.gameObject._isAssetRoot;
 
-        public Scene scene => transform.root.gameObject._scene;
-
         public void SetActive(bool value)
         {
             if (_activeSelf == value)

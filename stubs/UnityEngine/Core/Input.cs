@@ -45,8 +45,6 @@ namespace UnityEngine
             }
         }
 
-        public static void SetTouches(params Touch[] touches) => _touches = touches ?? new Touch[0];
-
         // Frame start: the presses and releases since the last frame become this frame's Down/Up.
         internal static void NextFrame()
         {

@@ -32,10 +32,6 @@ namespace UnityEngine
                 routine._done = true;
             }
         }
-
-        public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(c => c._owner == this && c._routine == routine);
-
-        public void StopAllCoroutines() => Coroutines.Stop(c => c._owner == this);
     }
 
     public class ScriptableObject : Object

@@ -87,18 +87,11 @@ namespace UnityEngine
             return result.ToArray();
         }
 
-        public static T Instantiate<T>(T original) where T : Object => (T)SerializedCopy.Instantiate(original, null, false, null);
-
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Instantiate(original, parent, false);
 
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
         {
             return (T)SerializedCopy.Instantiate(original, parent, worldPositionStays, null);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)SerializedCopy.Instantiate(original, null, false, (position, rotation));
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object

@@ -15,9 +15,6 @@ namespace UnityEngine.SceneManagement
     {
         internal int _handle;
 
-        public string name => SceneManager.Info(_handle)?.Name;
-        public int buildIndex => SceneManager.Info(_handle)?.BuildIndex ?? -1;
-
         // Live root objects of this scene, inactive ones included.
         public GameObject[] GetRootGameObjects() => EngineHost.RootsOf(this).ToArray();
 
@@ -30,13 +27,6 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-        internal sealed class SceneInfo
-        {
-            internal string Name;
-            internal int BuildIndex;
-        }
-
-        private static readonly Dictionary<int, SceneInfo> _scenes = new Dictionary<int, SceneInfo>();
         private static readonly Dictionary<int, (string, Action)> _builders = new Dictionary<int, (string, Action)>();
         private static int _lastHandle;
         private static Scene _active;
@@ -64,20 +54,16 @@ namespace UnityEngine.SceneManagement
             _pendingLoad = sceneBuildIndex;
         }
 
-        internal static SceneInfo Info(int handle) => _scenes.TryGetValue(handle, out SceneInfo info) ? info : null;
-
         internal static void Register(int buildIndex, string name, Action build) => _builders[buildIndex] = (name, build);
 
         private static Scene NewScene(string name, int buildIndex)
         {
             _lastHandle++;
-            _scenes[_lastHandle] = new SceneInfo { Name = name, BuildIndex = buildIndex };
             return new Scene { _handle = _lastHandle };
         }
 
         internal static void ResetState()
         {
-            _scenes.Clear();
             _builders.Clear();
             _pendingLoad = null;
             sceneLoaded = null;

@@ -133,12 +133,6 @@ namespace UnityEngine
             set => _interactable = value;
         }
 
-        public bool blocksRaycasts
-        {
-            get => _blocksRaycasts;
-            set => _blocksRaycasts = value;
-        }
-
         public bool ignoreParentGroups
         {
             get => _ignoreParentGroups;

@@ -38,8 +38,6 @@ namespace UnityEngine.EventSystems
     {
         protected bool m_Used;
 
-        public virtual bool used => m_Used;
-
         public virtual void Reset()
         {
             m_Used = false;
@@ -107,7 +105,6 @@ namespace UnityEngine.EventSystems
 
         public BaseRaycaster module;
         public int depth;
-        public Vector2 screenPosition;
     }
 
     public interface IEventSystemHandler
@@ -313,13 +310,6 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        public bool IsPointerOverGameObject()
-        {
-            var results = new List<RaycastResult>();
-            RaycastAll(new PointerEventData(this) { position = Input.mousePosition }, results);
-            return results.Count > 0;
-        }
-
         // The standalone input module: press, release, drag for the left and right mouse buttons.
         protected virtual void Update()
         {
@@ -453,7 +443,7 @@ namespace UnityEngine.EventSystems
         public static void Click(GameObject target)
         {
             Vector2 position = ScreenCenter(target);
-            var hit = new RaycastResult { gameObject = target, screenPosition = position };
+            var hit = new RaycastResult { gameObject = target };
             var data = new PointerEventData(EventSystem.current)
             {
                 position = position,
@@ -569,8 +559,7 @@ namespace UnityEngine.UI
                 {
                     gameObject = graphic.gameObject,
                     module = this,
-                    depth = depth,
-                    screenPosition = point
+                    depth = depth
                 });
             }
 

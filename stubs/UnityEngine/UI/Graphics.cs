@@ -24,25 +24,6 @@ namespace UnityEngine.UI
 
         public RectTransform rectTransform => transform as RectTransform;
 
-        // The nearest enabled canvas up the hierarchy.
-        public Canvas canvas
-        {
-            get
-            {
-                for (Transform t = transform; t != null; t = t.parent)
-                {
-                    Canvas c = t.GetComponent<Canvas>();
-
-                    if (c != null && c.isActiveAndEnabled)
-                    {
-                        return c;
-                    }
-                }
-
-                return null;
-            }
-        }
-
         // Unity's walk up the parents: any raycast filter (a CanvasGroup without blocksRaycasts) rejects the hit.
         public virtual bool Raycast(Vector2 sp, Camera eventCamera)
         {
@@ -115,51 +96,13 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic, ILayoutElement
     {
-        public enum Type
-        {
-            Simple = 0,
-            Sliced = 1,
-            Tiled = 2,
-            Filled = 3
-        }
-
-        public enum FillMethod
-        {
-            Horizontal = 0,
-            Vertical = 1,
-            Radial90 = 2,
-            Radial180 = 3,
-            Radial360 = 4
-        }
-
         [SerializeField] private Sprite _sprite;
-        [SerializeField] private Type _type = Type.Simple;
-        [SerializeField] private bool _preserveAspect;
-        [SerializeField] private FillMethod _fillMethod = FillMethod.Radial360;
         [SerializeField] private float _fillAmount = 1f;
 
         public Sprite sprite
         {
             get => _sprite;
             set => _sprite = value;
-        }
-
-        public Type type
-        {
-            get => _type;
-            set => _type = value;
-        }
-
-        public bool preserveAspect
-        {
-            get => _preserveAspect;
-            set => _preserveAspect = value;
-        }
-
-        public FillMethod fillMethod
-        {
-            get => _fillMethod;
-            set => _fillMethod = value;
         }
 
         public float fillAmount
@@ -191,43 +134,21 @@ namespace UnityEngine.UI
     public class RawImage : MaskableGraphic
     {
         [SerializeField] private Texture _texture;
-        [SerializeField] private Rect _uvRect = new Rect(0f, 0f, 1f, 1f);
 
         public Texture texture
         {
             get => _texture;
             set => _texture = value;
         }
-
-        public Rect uvRect
-        {
-            get => _uvRect;
-            set => _uvRect = value;
-        }
     }
 
     [RequireComponent(typeof(Graphic))]
     public abstract class BaseMeshEffect : UIBehaviour
     {
-        protected Graphic graphic => GetComponent<Graphic>();
     }
 
     public class Shadow : BaseMeshEffect
     {
-        [SerializeField] private Color _effectColor = new Color(0f, 0f, 0f, 0.5f);
-        [SerializeField] private Vector2 _effectDistance = new Vector2(1f, -1f);
-
-        public Color effectColor
-        {
-            get => _effectColor;
-            set => _effectColor = value;
-        }
-
-        public Vector2 effectDistance
-        {
-            get => _effectDistance;
-            set => _effectDistance = value;
-        }
     }
 
     public class Outline : Shadow

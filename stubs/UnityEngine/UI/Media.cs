@@ -14,23 +14,11 @@ namespace UnityEngine
 
     public sealed class AudioSource : Behaviour
     {
-        [SerializeField] private AudioClip _clip;
-
-        public AudioClip clip { get => _clip; set => _clip = value; }
-
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
         {
             if (clip != null)
             {
                 Debug.Log("[Sound] " + clip.name);
-            }
-        }
-
-        public void Play()
-        {
-            if (_clip != null && isActiveAndEnabled)
-            {
-                Debug.Log("[Sound] " + _clip.name);
             }
         }
     }
@@ -48,7 +36,6 @@ namespace UnityEngine.Video
         [NonSerialized] private bool _isPlaying;
 
         public VideoClip clip { get => _clip; set => _clip = value; }
-        public bool isPlaying => _isPlaying;
 
         public void Play()
         {

@@ -224,10 +224,5 @@ namespace UnityEngine
             localPoint = new Vector2(r.xMin + a * r.width, r.yMin + b * r.height);
             return true;
         }
-
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
-        {
-            return ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out Vector2 local) && rect.rect.Contains(local);
-        }
     }
 }

@@ -9,12 +9,9 @@ namespace UnityEngine
         [SerializeField] private bool _orthographic;
         [SerializeField] private float _orthographicSize = 5f;
         [SerializeField] private float _fieldOfView = 60f;
-        [SerializeField] private Color _backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
 
         public bool orthographic { get => _orthographic; set => _orthographic = value; }
         public float orthographicSize { get => _orthographicSize; set => _orthographicSize = value; }
-        public float fieldOfView { get => _fieldOfView; set => _fieldOfView = value; }
-        public Color backgroundColor { get => _backgroundColor; set => _backgroundColor = value; }
         public float aspect => Screen.width / (float)Screen.height;
 
         // The first enabled camera tagged MainCamera.
@@ -64,9 +61,6 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        [SerializeField] private bool _enabled = true;
-
-        public bool enabled { get => _enabled; set => _enabled = value; }
     }
 
     public sealed class SpriteRenderer : Renderer

@@ -108,11 +108,6 @@ namespace UnityEngine.UI
             set => Set(value, true);
         }
 
-        public void SetIsOnWithoutNotify(bool value)
-        {
-            Set(value, false);
-        }
-
         public virtual void OnPointerClick(PointerEventData eventData)
         {
             if (eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable())
@@ -271,7 +266,6 @@ namespace UnityEngine.UI
         public MovementType movementType { get => _movementType; set => _movementType = value; }
         public RectTransform viewport { get => _viewport; set => _viewport = value; }
         public ScrollRectEvent onValueChanged { get => _onValueChanged; set => _onValueChanged = value; }
-        public Vector2 velocity { get => _velocity; set => _velocity = value; }
 
         protected RectTransform viewRect => _viewport != null ? _viewport : (RectTransform)transform;
 

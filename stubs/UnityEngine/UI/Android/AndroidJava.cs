@@ -13,16 +13,12 @@ namespace UnityEngine
 
     public class AndroidJavaClass : IDisposable
     {
-        private readonly string _className;
-
         public AndroidJavaClass(string className)
         {
             if (className != GalleryPlugin.ClassName)
             {
                 throw new AndroidJavaException("java.lang.ClassNotFoundException: " + className);
             }
-
-            _className = className;
         }
 
         public void CallStatic(string methodName, params object[] args)
