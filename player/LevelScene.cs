@@ -45,12 +45,7 @@ namespace Peltalix.Player
             var installer = contextGo.AddComponent<NonogramInstaller>();
             Set(context, "_installers", new List<MonoInstaller> { installer });
 
-            GameObject cameraGo = Go("Camera");
-            cameraGo.tag = "MainCamera";
-            cameraGo.transform.position = new Vector3(0, 0, -10);
-            var camera = cameraGo.AddComponent<Camera>();
-            camera.orthographic = true;
-            camera.orthographicSize = 9.6f;
+            Camera camera = MainCamera();
             var eventSystem = Go("EventSystem").AddComponent<EventSystem>();
 
             var counter = Go("Counter").AddComponent<Counter>();
@@ -269,7 +264,6 @@ namespace Peltalix.Player
             ((RectTransform)swatch.transform).sizeDelta = new Vector2(100, 100);
             var image = swatch.AddComponent<Image>();
             var button = swatch.AddComponent<Button>();
-            button.targetGraphic = image;
             Image icon = At(Image("SwatchIcon", swatch.transform, Color.white), 70, 70);
             icon.sprite = Placeholder("Eraser");
             icon.raycastTarget = false;

@@ -60,12 +60,7 @@ namespace Peltalix.Player
             Set(context, "_installers", new List<MonoInstaller> { menuInstaller, rewardInstaller });
             Set(rewardInstaller, ("_dailyRewardSystemData", RewardData()), ("_rewardViewRepository", RewardViews()), ("_cheatsData", Cheats));
 
-            GameObject cameraGo = Go("Camera");
-            cameraGo.tag = "MainCamera";
-            cameraGo.transform.position = new Vector3(0, 0, -10);
-            var camera = cameraGo.AddComponent<Camera>();
-            camera.orthographic = true;
-            camera.orthographicSize = 9.6f;
+            MainCamera();
             Go("EventSystem").AddComponent<EventSystem>();
 
             // The click effect on the free background: a collider over the whole view, its object at the bottom strip.
@@ -107,7 +102,6 @@ namespace Peltalix.Player
 
             GameObject card = UiPrefab("Category", 310, 380);
             var cardButton = card.AddComponent<Button>();
-            cardButton.targetGraphic = card.GetComponent<Image>();
             var preview = At(Ui("CategoryPreview", card.transform).gameObject.AddComponent<RawImage>(), 280, 280, 0, 30);
             preview.raycastTarget = false;
             Set(card.AddComponent<Category>(), ("_preview", preview), ("_name", At(Label("CategoryName", card.transform, ""), 300, 60, 0, -155)),
@@ -129,7 +123,6 @@ namespace Peltalix.Player
 
             GameObject item = UiPrefab(customs ? "CustomItem" : "LevelItem", 300, 380);
             var button = item.AddComponent<Button>();
-            button.targetGraphic = item.GetComponent<Image>();
             var preview = At(Ui("LevelPreview", item.transform).gameObject.AddComponent<RawImage>(), 260, 260, 0, 40);
             preview.raycastTarget = false;
             Set(item.AddComponent<SelectLevelItem>(), ("_preview", preview), ("_size", At(Label("LevelSize", item.transform, ""), 280, 40, 0, -120)),
@@ -185,7 +178,6 @@ namespace Peltalix.Player
 
             GameObject day = UiPrefab("DayView", 220, 260);
             var dayButton = day.AddComponent<Button>();
-            dayButton.targetGraphic = day.GetComponent<Image>();
             Image custom = At(Image("CustomPreview", day.transform, Color.white), 160, 160, 0, -20);
             custom.raycastTarget = false;
             RectTransform rewards = Box("Rewards", day.transform, 200, 160, 0, -20);

@@ -11,9 +11,9 @@ using Peltalix.Nonogram.CodeBase.CreateNonogram;
 using Peltalix.Nonogram.CodeBase.NonogramLogic.Data;
 using Peltalix.Nonogram.Plugins.iOS;
 using Peltalix.Nonogram.Plugins.Windows;
+using Peltalix.Player;
 using Peltalix.Tests;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 

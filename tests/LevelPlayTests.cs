@@ -1,8 +1,8 @@
 using System.Linq;
 using System.Text.RegularExpressions;
+using Peltalix.Player;
 using Peltalix.Tests;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -32,7 +32,7 @@ public class LevelPlayTests
         Assert.Contains("FieldPreview picture 10x10", field);
         game.Run("tap Cell_0_4");
         var preview = (Texture2D)Game.Get<RawImage>("FieldPreview").texture;
-        Assert.Equal(new Color32(217, 38, 38, 255), (Color32)preview.GetPixel(0, 5));
+        Assert.Equal(new Color32(217, 38, 38, 255), preview.GetPixels32()[5 * preview.width]);
     }
 
     [Fact]

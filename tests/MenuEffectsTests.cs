@@ -3,7 +3,6 @@ using Peltalix.GlobalVisual.BaseUIAnimation.Buttons;
 using Peltalix.Nonogram.CodeBase.ClickAnimation;
 using Peltalix.Player;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 // Job 7: the menu's click effect and the main screen's ElementShower, through the start.

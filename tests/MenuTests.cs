@@ -1,7 +1,7 @@
 using System.Linq;
+using Peltalix.Player;
 using Peltalix.Tests;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 

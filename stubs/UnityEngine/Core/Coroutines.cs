@@ -1,6 +1,5 @@
 // Stand-in for Unity's coroutine scheduler and yield instructions (Coroutine, WaitForSeconds,
-// WaitForEndOfFrame): null waits a frame, WaitForSeconds scaled game time, nested IEnumerator and
-// Coroutine waits.
+// WaitForEndOfFrame): null waits a frame, WaitForSeconds scaled game time, WaitForEndOfFrame the frame's end.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -28,13 +27,11 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour _owner;
-        internal readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
+        internal IEnumerator _routine;
         internal bool _done;
         internal bool _endOfFrame;
-        internal bool _waiting;
         internal int _resumeFrame;
         internal float _resumeTime;
-        internal readonly List<Coroutine> _waiters = new List<Coroutine>();
     }
 
     internal static class Coroutines
@@ -43,8 +40,7 @@ namespace UnityEngine
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
-            var c = new Coroutine { _owner = owner };
-            c._stack.Push(routine);
+            var c = new Coroutine { _owner = owner, _routine = routine };
             _running.Add(c);
             Advance(c);
             return c;
@@ -70,7 +66,7 @@ namespace UnityEngine
         {
             foreach (Coroutine c in _running.ToArray())
             {
-                if (!c._done && !c._waiting && c._endOfFrame == endOfFrame && Time.frameCount >= c._resumeFrame
+                if (!c._done && c._endOfFrame == endOfFrame && Time.frameCount >= c._resumeFrame
                     && (endOfFrame || Time.time >= c._resumeTime))
                 {
                     Advance(c);
@@ -82,65 +78,30 @@ namespace UnityEngine
         // Runs the coroutine up to its next yield and records what it waits for.
         private static void Advance(Coroutine c)
         {
-            while (!c._done)
+            bool moved;
+            try
             {
-                IEnumerator top = c._stack.Peek();
-                bool moved;
-                try
-                {
-                    moved = top.MoveNext();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                    Finish(c);
-                    return;
-                }
-                if (c._done)
-                {
-                    return;
-                }
-                if (!moved)
-                {
-                    c._stack.Pop();
-                    if (c._stack.Count == 0)
-                    {
-                        Finish(c);
-                        return;
-                    }
-                    continue;
-                }
-                object current = top.Current;
-                if (current is IEnumerator nested)
-                {
-                    c._stack.Push(nested);
-                    continue;
-                }
-                c._endOfFrame = current is WaitForEndOfFrame;
-                c._resumeTime = current is WaitForSeconds wait ? Time.time + wait._seconds : 0f;
-                c._resumeFrame = c._endOfFrame && EngineHost.BeforeEndOfFrame ? Time.frameCount : Time.frameCount + 1;
-                if (current is Coroutine other && !other._done)
-                {
-                    c._waiting = true;
-                    other._waiters.Add(c);
-                }
+                moved = c._routine.MoveNext();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+                c._done = true;
                 return;
             }
-        }
-
-        // A finished coroutine resumes at once the ones that yielded it.
-        private static void Finish(Coroutine c)
-        {
-            c._done = true;
-            foreach (Coroutine waiter in c._waiters)
+            if (c._done)
             {
-                if (!waiter._done)
-                {
-                    waiter._waiting = false;
-                    Advance(waiter);
-                }
+                return;
             }
-            c._waiters.Clear();
+            if (!moved)
+            {
+                c._done = true;
+                return;
+            }
+            object current = c._routine.Current;
+            c._endOfFrame = current is WaitForEndOfFrame;
+            c._resumeTime = current is WaitForSeconds wait ? Time.time + wait._seconds : 0f;
+            c._resumeFrame = c._endOfFrame && EngineHost.BeforeEndOfFrame ? Time.frameCount : Time.frameCount + 1;
         }
     }
 }

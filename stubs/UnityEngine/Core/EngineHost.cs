@@ -514,38 +514,12 @@ namespace UnityEngine
             _scriptables.RemoveAll(o => o._destroyed);
         }
 
-        // Posts run on the frame thread in the next frame; Send from another thread waits for that.
+        // Posts run on the frame thread in the next frame.
         private sealed class GameThreadContext : SynchronizationContext
         {
             private readonly ConcurrentQueue<(SendOrPostCallback, object)> _queue = new ConcurrentQueue<(SendOrPostCallback, object)>();
 
             public override void Post(SendOrPostCallback d, object state) => _queue.Enqueue((d, state));
-
-            public override void Send(SendOrPostCallback d, object state)
-            {
-                if (Current == this)
-                {
-                    d(state);
-                    return;
-                }
-                using (var done = new ManualResetEventSlim())
-                {
-                    Post(s =>
-                    {
-                        try
-                        {
-                            d(s);
-                        }
-                        finally
-                        {
-                            done.Set();
-                        }
-                    }, state);
-                    done.Wait();
-                }
-            }
-
-            public override SynchronizationContext CreateCopy() => this;
 
             // Runs the callbacks queued before this call; later ones wait for the next frame.
             internal void Drain()

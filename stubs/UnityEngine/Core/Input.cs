@@ -1,13 +1,13 @@
-// Stand-in for Unity's UnityEngine.Input, Touch and TouchPhase; the player sets the state with
-// SetMousePosition/SetMouseButton/SetTouches, and Down/Up hold for the one frame after a change.
+// Stand-in for Unity's UnityEngine.Input and Touch; the player sets the mouse state with
+// SetMousePosition/SetMouseButton, and Down/Up hold for the one frame after a change. No touches are set.
 using System;
 
 namespace UnityEngine
 {
     public struct Touch
     {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
+        public int fingerId { get; }
+        public Vector2 position { get; }
     }
 
     public static class Input

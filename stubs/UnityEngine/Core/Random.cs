@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Random: a seeded System.Random behind Unity's Range rules.
+// Stand-in for Unity's UnityEngine.Random: an unseeded System.Random behind Unity's Range rules.
 namespace UnityEngine
 {
     public static class Random

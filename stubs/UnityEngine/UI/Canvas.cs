@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Canvas, RenderMode, CanvasGroup and ICanvasRaycastFilter. A screen-space root
+// Stand-in for Unity's UnityEngine.Canvas, RenderMode and CanvasGroup (alpha only). A screen-space root
 // canvas covers the screen: its rect is Screen/scaleFactor, scaled by scaleFactor, so world units are pixels.
 using System.Collections.Generic;
 using UnityEngine.UI;
@@ -12,18 +12,12 @@ namespace UnityEngine
         WorldSpace = 2
     }
 
-    public interface ICanvasRaycastFilter
-    {
-        bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera);
-    }
-
     [RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
     {
         [SerializeField] private RenderMode _renderMode = RenderMode.ScreenSpaceOverlay;
         [SerializeField] private float _scaleFactor = 1f;
         [SerializeField] private int _sortingOrder;
-        [SerializeField] private bool _overrideSorting;
         [SerializeField] private Camera _worldCamera;
 
         public RenderMode renderMode
@@ -50,12 +44,6 @@ namespace UnityEngine
         {
             get => _sortingOrder;
             set => _sortingOrder = value;
-        }
-
-        public bool overrideSorting
-        {
-            get => _overrideSorting;
-            set => _overrideSorting = value;
         }
 
         // Screen-camera mode is run as overlay here (pixel world units), so only world-space canvases use it.
@@ -114,34 +102,14 @@ namespace UnityEngine
         }
     }
 
-    public sealed class CanvasGroup : Behaviour, ICanvasRaycastFilter
+    public sealed class CanvasGroup : Behaviour
     {
         [SerializeField] private float _alpha = 1f;
-        [SerializeField] private bool _interactable = true;
-        [SerializeField] private bool _blocksRaycasts = true;
-        [SerializeField] private bool _ignoreParentGroups;
 
         public float alpha
         {
             get => _alpha;
             set => _alpha = Mathf.Clamp01(value);
-        }
-
-        public bool interactable
-        {
-            get => _interactable;
-            set => _interactable = value;
-        }
-
-        public bool ignoreParentGroups
-        {
-            get => _ignoreParentGroups;
-            set => _ignoreParentGroups = value;
-        }
-
-        public bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera)
-        {
-            return _blocksRaycasts;
         }
     }
 }

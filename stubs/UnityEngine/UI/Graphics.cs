@@ -24,69 +24,10 @@ namespace UnityEngine.UI
 
         public RectTransform rectTransform => transform as RectTransform;
 
-        // Unity's walk up the parents: any raycast filter (a CanvasGroup without blocksRaycasts) rejects the hit.
+        // An active, enabled graphic takes the hit (no raycast filters are modelled).
         public virtual bool Raycast(Vector2 sp, Camera eventCamera)
         {
-            if (!isActiveAndEnabled)
-            {
-                return false;
-            }
-
-            bool ignoreParentGroups = false;
-
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                bool continueTraversal = true;
-
-                foreach (Component component in t.GetComponents<Component>())
-                {
-                    if (component is Canvas c && c.overrideSorting)
-                    {
-                        continueTraversal = false;
-                    }
-
-                    if (!(component is ICanvasRaycastFilter filter))
-                    {
-                        continue;
-                    }
-
-                    bool valid = true;
-
-                    if (component is CanvasGroup group)
-                    {
-                        if (!group.enabled)
-                        {
-                            continue;
-                        }
-
-                        if (!ignoreParentGroups && group.ignoreParentGroups)
-                        {
-                            ignoreParentGroups = true;
-                            valid = filter.IsRaycastLocationValid(sp, eventCamera);
-                        }
-                        else if (!ignoreParentGroups)
-                        {
-                            valid = filter.IsRaycastLocationValid(sp, eventCamera);
-                        }
-                    }
-                    else
-                    {
-                        valid = filter.IsRaycastLocationValid(sp, eventCamera);
-                    }
-
-                    if (!valid)
-                    {
-                        return false;
-                    }
-                }
-
-                if (!continueTraversal)
-                {
-                    break;
-                }
-            }
-
-            return true;
+            return isActiveAndEnabled;
         }
     }
 

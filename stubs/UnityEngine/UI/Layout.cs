@@ -1,5 +1,5 @@
-// Stand-in for Unity's auto layout: TextAnchor, RectOffset, the layout interfaces, LayoutGroup and its grid,
-// horizontal and vertical kinds, LayoutElement, LayoutUtility and LayoutRebuilder, with Unity's formulas.
+// Stand-in for Unity's auto layout: TextAnchor, RectOffset, the layout interfaces, LayoutGroup and its grid
+// and vertical kinds, LayoutElement, LayoutUtility and LayoutRebuilder, with Unity's formulas.
 using System;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
@@ -70,10 +70,6 @@ namespace UnityEngine.UI
     }
 
     public interface ILayoutGroup : ILayoutController
-    {
-    }
-
-    public interface ILayoutSelfController : ILayoutController
     {
     }
 
@@ -727,7 +723,7 @@ namespace UnityEngine.UI
             }
         }
 
-        // Parents before children: self controllers, then groups, then the children.
+        // Parents before children: the object's controllers, then the children.
         private static void Control(RectTransform rect, Action<ILayoutController> action)
         {
             List<ILayoutController> controllers = Enabled<ILayoutController>(rect);
@@ -739,18 +735,7 @@ namespace UnityEngine.UI
 
             foreach (ILayoutController controller in controllers)
             {
-                if (controller is ILayoutSelfController)
-                {
-                    action(controller);
-                }
-            }
-
-            foreach (ILayoutController controller in controllers)
-            {
-                if (!(controller is ILayoutSelfController))
-                {
-                    action(controller);
-                }
+                action(controller);
             }
 
             for (int i = 0; i < rect.childCount; i++)

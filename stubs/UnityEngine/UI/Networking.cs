@@ -9,17 +9,9 @@ using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
 {
-    public class DownloadHandler : IDisposable
+    public class DownloadHandler
     {
         public string text { get; internal set; }
-
-        public void Dispose()
-        {
-        }
-    }
-
-    public sealed class DownloadHandlerBuffer : DownloadHandler
-    {
     }
 
     public sealed class UnityWebRequestAsyncOperation
@@ -33,36 +25,32 @@ namespace UnityEngine.Networking
         public bool isDone => webRequest.isDone;
     }
 
-    public class UnityWebRequest : IDisposable
+    public class UnityWebRequest
     {
         public enum Result
         {
             InProgress = 0,
             Success = 1,
             ConnectionError = 2,
-            ProtocolError = 3,
-            DataProcessingError = 4
+            ProtocolError = 3
         }
 
         private static readonly HttpClient Client = new HttpClient();
         private volatile bool _isDone;
 
-        public UnityWebRequest(string url, string method)
+        public UnityWebRequest(string url)
         {
             this.url = url;
-            this.method = method;
         }
 
         public string url { get; set; }
-        public string method { get; set; }
         public DownloadHandler downloadHandler { get; set; }
-        public string error { get; private set; }
         public Result result { get; private set; } = Result.InProgress;
         public bool isDone => _isDone;
 
         public static UnityWebRequest Get(string uri)
         {
-            return new UnityWebRequest(uri, "GET") { downloadHandler = new DownloadHandlerBuffer() };
+            return new UnityWebRequest(uri) { downloadHandler = new DownloadHandler() };
         }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
@@ -72,7 +60,7 @@ namespace UnityEngine.Networking
 
             if (string.IsNullOrEmpty(host))
             {
-                SynchronizationContext.Current.Post(_ => Finish(Result.ConnectionError, "Cannot connect to destination host", null), null);
+                SynchronizationContext.Current.Post(_ => Finish(Result.ConnectionError, null), null);
                 return operation;
             }
 
@@ -87,20 +75,16 @@ namespace UnityEngine.Networking
             {
                 using HttpResponseMessage response = await Client.GetAsync(target);
                 string body = await response.Content.ReadAsStringAsync();
-                int code = (int)response.StatusCode;
-                Finish(response.IsSuccessStatusCode ? Result.Success : Result.ProtocolError,
-                    response.IsSuccessStatusCode ? null : "HTTP/1.1 " + code + " " + response.ReasonPhrase, body);
+                Finish(response.IsSuccessStatusCode ? Result.Success : Result.ProtocolError, body);
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                Finish(Result.ConnectionError, e.Message, null);
+                Finish(Result.ConnectionError, null);
             }
         }
 
-        private void Finish(Result outcome, string errorText, string body)
+        private void Finish(Result outcome, string body)
         {
-            error = errorText;
-
             if (downloadHandler != null)
             {
                 downloadHandler.text = body;
@@ -108,10 +92,6 @@ namespace UnityEngine.Networking
 
             result = outcome;
             _isDone = true;
-        }
-
-        public void Dispose()
-        {
         }
     }
 }

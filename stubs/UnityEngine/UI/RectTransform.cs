@@ -188,13 +188,6 @@ namespace UnityEngine
             return cam == null ? new Vector2(worldPoint.x, worldPoint.y) : (Vector2)cam.WorldToScreenPoint(worldPoint);
         }
 
-        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
-        {
-            var corners = new Vector3[4];
-            rect.GetWorldCorners(corners);
-            return Solve(corners[0], corners[1], corners[3], rect.rect, screenPoint, cam, out localPoint);
-        }
-
         // Solves the screen point against a rect's world corners (bottom-left, top-left, bottom-right), so any
         // 2D rotation or scale of the rect is handled.
         internal static bool Solve(Vector3 c0, Vector3 c1, Vector3 c3, Rect r, Vector2 screenPoint, Camera cam, out Vector2 localPoint)

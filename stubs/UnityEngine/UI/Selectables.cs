@@ -1,5 +1,5 @@
-// Stand-in for Unity's UnityEngine.UI controls: Selectable, Button, Toggle, Slider and ScrollRect (Unity's drag,
-// bounds, elasticity/inertia and onValueChanged formulas). No visuals are driven.
+// Stand-in for Unity's UnityEngine.UI controls: Selectable, Button, Toggle, Slider and ScrollRect (Unity's bounds
+// and onValueChanged formulas; its drag handlers do nothing, for subclasses to override). No visuals are driven.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -9,7 +9,6 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler
     {
         [SerializeField] private bool _interactable = true;
-        [SerializeField] private Graphic _targetGraphic;
 
         public bool interactable
         {
@@ -17,37 +16,9 @@ namespace UnityEngine.UI
             set => _interactable = value;
         }
 
-        public Graphic targetGraphic
-        {
-            get => _targetGraphic;
-            set => _targetGraphic = value;
-        }
-
-        // Interactable itself and not blocked by a CanvasGroup up the hierarchy.
         public virtual bool IsInteractable()
         {
-            if (!_interactable)
-            {
-                return false;
-            }
-
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                foreach (CanvasGroup group in t.GetComponents<CanvasGroup>())
-                {
-                    if (group.enabled && !group.interactable)
-                    {
-                        return false;
-                    }
-
-                    if (group.enabled && group.ignoreParentGroups)
-                    {
-                        return true;
-                    }
-                }
-            }
-
-            return true;
+            return _interactable;
         }
 
         // A selectable takes pointer down/up (for its transitions, not modelled), so they stop here as in Unity.
@@ -229,9 +200,7 @@ namespace UnityEngine.UI
     {
         public enum MovementType
         {
-            Unrestricted = 0,
-            Elastic = 1,
-            Clamped = 2
+            Unrestricted = 0
         }
 
         [Serializable]
@@ -242,17 +211,10 @@ namespace UnityEngine.UI
         [SerializeField] private RectTransform _content;
         [SerializeField] private bool _horizontal = true;
         [SerializeField] private bool _vertical = true;
-        [SerializeField] private MovementType _movementType = MovementType.Elastic;
-        [SerializeField] private float _elasticity = 0.1f;
-        [SerializeField] private bool _inertia = true;
-        [SerializeField] private float _decelerationRate = 0.135f;
+        [SerializeField] private MovementType _movementType = MovementType.Unrestricted;
         [SerializeField] private RectTransform _viewport;
         [SerializeField] private ScrollRectEvent _onValueChanged = new ScrollRectEvent();
 
-        private Vector2 _pointerStartLocalCursor;
-        private Vector2 _contentStartPosition;
-        private Vector2 _velocity;
-        private bool _dragging;
         private Rect _viewBounds;
         private Rect _contentBounds;
         private Rect _prevViewBounds;
@@ -273,100 +235,28 @@ namespace UnityEngine.UI
 
         public virtual void OnInitializePotentialDrag(PointerEventData eventData)
         {
-            if (eventData.button == PointerEventData.InputButton.Left)
-            {
-                _velocity = Vector2.zero;
-            }
         }
 
         public virtual void OnBeginDrag(PointerEventData eventData)
         {
-            if (eventData.button != PointerEventData.InputButton.Left || !IsActive())
-            {
-                return;
-            }
-
-            UpdateBounds();
-            RectTransformUtility.ScreenPointToLocalPointInRectangle(viewRect, eventData.position, eventData.pressEventCamera, out _pointerStartLocalCursor);
-            _contentStartPosition = _content.anchoredPosition;
-            _dragging = true;
         }
 
         public virtual void OnEndDrag(PointerEventData eventData)
         {
-            if (eventData.button == PointerEventData.InputButton.Left)
-            {
-                _dragging = false;
-            }
         }
 
         public virtual void OnDrag(PointerEventData eventData)
         {
-            if (!_dragging || eventData.button != PointerEventData.InputButton.Left || !IsActive())
-            {
-                return;
-            }
-
-            if (!RectTransformUtility.ScreenPointToLocalPointInRectangle(viewRect, eventData.position, eventData.pressEventCamera, out Vector2 localCursor))
-            {
-                return;
-            }
-
-            UpdateBounds();
-            Vector2 position = _contentStartPosition + (localCursor - _pointerStartLocalCursor);
-            Vector2 offset = CalculateOffset(position - _content.anchoredPosition);
-            position += offset;
-
-            if (_movementType == MovementType.Elastic)
-            {
-                if (offset.x != 0)
-                {
-                    position.x -= RubberDelta(offset.x, _viewBounds.width);
-                }
-
-                if (offset.y != 0)
-                {
-                    position.y -= RubberDelta(offset.y, _viewBounds.height);
-                }
-            }
-
-            SetContentAnchoredPosition(position);
         }
 
         // As Unity's re-layout on enable: the current bounds become the reference without a change report.
         protected override void OnEnable()
         {
             base.OnEnable();
-            _velocity = Vector2.zero;
             _hasPrevData = false;
         }
 
-        protected override void OnDisable()
-        {
-            _dragging = false;
-            base.OnDisable();
-        }
-
-        protected virtual void SetContentAnchoredPosition(Vector2 position)
-        {
-            if (!_horizontal)
-            {
-                position.x = _content.anchoredPosition.x;
-            }
-
-            if (!_vertical)
-            {
-                position.y = _content.anchoredPosition.y;
-            }
-
-            if (position != _content.anchoredPosition)
-            {
-                _content.anchoredPosition = position;
-                UpdateBounds();
-            }
-        }
-
-        // Elastic return and inertia when not dragging; reports onValueChanged when bounds or position moved.
+        // Reports onValueChanged when bounds or position moved.
         protected virtual void LateUpdate()
         {
             if (_content == null)
@@ -375,55 +265,6 @@ namespace UnityEngine.UI
             }
 
             UpdateBounds();
-            float deltaTime = Time.unscaledDeltaTime;
-            Vector2 offset = CalculateOffset(Vector2.zero);
-
-            if (deltaTime > 0f)
-            {
-                if (!_dragging && (offset != Vector2.zero || _velocity != Vector2.zero))
-                {
-                    Vector2 position = _content.anchoredPosition;
-
-                    for (int axis = 0; axis < 2; axis++)
-                    {
-                        if (_movementType == MovementType.Elastic && offset[axis] != 0)
-                        {
-                            float speed = _velocity[axis];
-                            position[axis] = SmoothDamp(_content.anchoredPosition[axis], _content.anchoredPosition[axis] + offset[axis], ref speed, _elasticity, deltaTime);
-                            _velocity[axis] = Mathf.Abs(speed) < 1 ? 0 : speed;
-                        }
-                        else if (_inertia)
-                        {
-                            _velocity[axis] *= Mathf.Pow(_decelerationRate, deltaTime);
-
-                            if (Mathf.Abs(_velocity[axis]) < 1)
-                            {
-                                _velocity[axis] = 0;
-                            }
-
-                            position[axis] += _velocity[axis] * deltaTime;
-                        }
-                        else
-                        {
-                            _velocity[axis] = 0;
-                        }
-                    }
-
-                    if (_movementType == MovementType.Clamped)
-                    {
-                        position += CalculateOffset(position - _content.anchoredPosition);
-                    }
-
-                    SetContentAnchoredPosition(position);
-                }
-
-                if (_dragging && _inertia)
-                {
-                    Vector2 newVelocity = (_content.anchoredPosition - _prevPosition) / deltaTime;
-                    _velocity = Vector2.Lerp(_velocity, newVelocity, deltaTime * 10);
-                }
-            }
-
             bool changed = _viewBounds != _prevViewBounds || _contentBounds != _prevContentBounds || _content.anchoredPosition != _prevPosition;
 
             if (changed || !_hasPrevData)
@@ -481,43 +322,6 @@ namespace UnityEngine.UI
             Vector2 size = max - min;
             Vector2 center = (min + max) * 0.5f;
             AdjustBounds(_content.pivot, ref size, ref center);
-
-            if (_movementType == MovementType.Clamped)
-            {
-                Vector2 contentMin = center - size * 0.5f;
-                Vector2 contentMax = center + size * 0.5f;
-                Vector2 delta = Vector2.zero;
-
-                for (int axis = 0; axis < 2; axis++)
-                {
-                    if (_viewBounds.max[axis] > contentMax[axis])
-                    {
-                        delta[axis] = Math.Min(_viewBounds.min[axis] - contentMin[axis], _viewBounds.max[axis] - contentMax[axis]);
-                    }
-                    else if (_viewBounds.min[axis] < contentMin[axis])
-                    {
-                        delta[axis] = Math.Max(_viewBounds.min[axis] - contentMin[axis], _viewBounds.max[axis] - contentMax[axis]);
-                    }
-                }
-
-                if (delta.sqrMagnitude > float.Epsilon)
-                {
-                    center = _content.anchoredPosition + delta;
-
-                    if (!_horizontal)
-                    {
-                        center.x = _content.anchoredPosition.x;
-                    }
-
-                    if (!_vertical)
-                    {
-                        center.y = _content.anchoredPosition.y;
-                    }
-
-                    AdjustBounds(_content.pivot, ref size, ref center);
-                }
-            }
-
             _contentBounds = new Rect(center - size * 0.5f, size);
         }
 
@@ -533,62 +337,6 @@ namespace UnityEngine.UI
                     contentSize[axis] = _viewBounds.size[axis];
                 }
             }
-        }
-
-        private Vector2 CalculateOffset(Vector2 delta)
-        {
-            Vector2 offset = Vector2.zero;
-
-            if (_movementType == MovementType.Unrestricted)
-            {
-                return offset;
-            }
-
-            Vector2 min = _contentBounds.min + delta;
-            Vector2 max = _contentBounds.max + delta;
-
-            if (_horizontal)
-            {
-                float maxOffset = _viewBounds.max.x - max.x;
-                float minOffset = _viewBounds.min.x - min.x;
-                offset.x = minOffset < -0.001f ? minOffset : maxOffset > 0.001f ? maxOffset : 0f;
-            }
-
-            if (_vertical)
-            {
-                float maxOffset = _viewBounds.max.y - max.y;
-                float minOffset = _viewBounds.min.y - min.y;
-                offset.y = maxOffset < -0.001f ? maxOffset : minOffset > 0.001f ? minOffset : 0f;
-            }
-
-            return offset;
-        }
-
-        private static float RubberDelta(float overStretching, float viewSize)
-        {
-            return (1 - 1 / (Mathf.Abs(overStretching) * 0.55f / viewSize + 1)) * viewSize * Mathf.Sign(overStretching);
-        }
-
-        private static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float deltaTime)
-        {
-            smoothTime = Mathf.Max(0.0001f, smoothTime);
-            float omega = 2f / smoothTime;
-            float x = omega * deltaTime;
-            float exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
-            float change = current - target;
-            float originalTo = target;
-            target = current - change;
-            float temp = (currentVelocity + omega * change) * deltaTime;
-            currentVelocity = (currentVelocity - omega * temp) * exp;
-            float output = target + (change + temp) * exp;
-
-            if (originalTo - current > 0f == output > originalTo)
-            {
-                output = originalTo;
-                currentVelocity = (output - originalTo) / deltaTime;
-            }
-
-            return output;
         }
     }
 }

@@ -84,13 +84,8 @@ namespace UnityEngine
 
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
-            format = textureFormat;
             Allocate(width, height);
         }
-
-        public TextureFormat format { get; private set; }
-
-        public Color GetPixel(int x, int y) => Texel(x, y);
 
         public void SetPixels(Color[] colors)
         {
@@ -150,7 +145,6 @@ namespace UnityEngine
             }
 
             Allocate(image.Width, image.Height);
-            format = TextureFormat.RGBA32;
 
             for (int y = 0; y < image.Height; y++)
             {
