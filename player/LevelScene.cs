@@ -109,14 +109,6 @@ namespace Peltalix.Player
             previewElement.preferredWidth = previewElement.preferredHeight = 150;
             Set(preview.gameObject.AddComponent<PreviewRenderer>(), "_previewImage", preview);
 
-            // Column hints grow up from the grid's top edge, row hints left from its left edge.
-            RectTransform columnView = HintView("ColumnHintsView", content, new Vector2(0, 0), new Vector2(Board, ColumnHintsHeight), new Vector2(0.5f, 0));
-            NonogramCanvasHintGenerator columns = Hints("ColumnHints", columnView, new Vector2(0, 0), GridLayoutGroup.Corner.LowerLeft,
-                GridLayoutGroup.Axis.Vertical, GridLayoutGroup.Constraint.FixedRowCount, TextAnchor.LowerLeft);
-            RectTransform rowView = HintView("RowHintsView", content, new Vector2(1, 1), new Vector2(RowHintsWidth, Board), new Vector2(1, 0.5f));
-            NonogramCanvasHintGenerator rows = Hints("RowHints", rowView, new Vector2(1, 1), GridLayoutGroup.Corner.UpperRight,
-                GridLayoutGroup.Axis.Horizontal, GridLayoutGroup.Constraint.FixedColumnCount, TextAnchor.UpperRight);
-
             // Cells fill column by column (Cell_x_y at column x, row y) from the grid's top-left corner.
             RectTransform gridRect = Place(Ui("Grid", content), new Vector2(0, 1), new Vector2(0.5f, 0.5f), new Vector2(Board, Board),
                 _corner + new Vector2(Board / 2, -Board / 2));
@@ -126,6 +118,15 @@ namespace Peltalix.Player
             Set(gridGenerator, ("_cellPrefab", CellPrefab()), ("_cellParent", gridRect), ("_gridLayoutGroup", gridLayout),
                 ("_separator", SeparatorPrefab()), ("_separatorText", SeparatorTextPrefab()),
                 ("_offsetSeparatorRowsText", new Vector2(35, 0)), ("_offsetSeparatorColumnsText", new Vector2(0, -25)));
+
+            // Column hints grow up from the grid's top edge, row hints left from its left edge; made after
+            // the grid, so a hint kept on screen over it is drawn and hit above it.
+            RectTransform columnView = HintView("ColumnHintsView", content, new Vector2(0, 0), new Vector2(Board, ColumnHintsHeight), new Vector2(0.5f, 0));
+            NonogramCanvasHintGenerator columns = Hints("ColumnHints", columnView, new Vector2(0, 0), GridLayoutGroup.Corner.LowerLeft,
+                GridLayoutGroup.Axis.Vertical, GridLayoutGroup.Constraint.FixedRowCount, TextAnchor.LowerLeft);
+            RectTransform rowView = HintView("RowHintsView", content, new Vector2(1, 1), new Vector2(RowHintsWidth, Board), new Vector2(1, 0.5f));
+            NonogramCanvasHintGenerator rows = Hints("RowHints", rowView, new Vector2(1, 1), GridLayoutGroup.Corner.UpperRight,
+                GridLayoutGroup.Axis.Horizontal, GridLayoutGroup.Constraint.FixedColumnCount, TextAnchor.UpperRight);
 
             Set(field, ("_layoutObjects", new List<MonoBehaviour> { holderLayout, gridLayout, columns.GetComponent<GridLayoutGroup>(), rows.GetComponent<GridLayoutGroup>() }),
                 ("_nonogramCanvasGridGenerator", gridGenerator), ("_nonogramCanvasHintColumnGenerator", columns),

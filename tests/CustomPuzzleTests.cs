@@ -138,6 +138,19 @@ public class CustomPuzzleTests
     }
 
     [Fact]
+    public void Job20_DeletingTheFirstColourMovesLaterCellsDownWithTheirColour()
+    {
+        var game = new Game();
+        game.Run("click CreateButton", "type NameInput Two", "type WidthInput 2", "type HeightInput 1", "click GenerateButton", "wait 1",
+            "click Swatch_3", "type RedInput 0", "type GreenInput 0", "type BlueInput 255", "click ConfirmColorButton",
+            "click Swatch_2", "tap Cell_1_0", "hold Swatch_1 1", "click DeleteColor");
+        Assert.Equal(new[] { "Cell_1_0 #0000FFFF" }, Filled(game));
+        game.Run("click SaveButton", "wait 1");
+        Assert.Equal(new[,] { { 0 }, { 1 } }, Customs().Single().Grid);
+        Assert.Equal(new[] { "Two" }, Names(game.Run("click CreateButton", "show CustomsItems")));
+    }
+
+    [Fact]
     public void Job21_CustomListEditsDuplicatesAndDeletesAfterConfirmation()
     {
         var game = new Game();

@@ -67,6 +67,14 @@ public class LevelPlayTests
     }
 
     [Fact]
+    public void Job10_CrossedCellTheSolutionFillsKeepsTheLineOpen()
+    {
+        Game game = Heart();
+        game.Run("click DrawSwitch", "tap Cell_2_4", "click DrawSwitch", "drag Cell_2_1 Cell_2_3");
+        Assert.Equal("- -", Looks(game, "Cell_2_0", "ColumnHints/Hint[2,0]"));
+    }
+
+    [Fact]
     public void Job11_TrivialLinesPopupFillsLinesWithOnePlacement()
     {
         var game = new Game();
@@ -94,6 +102,15 @@ public class LevelPlayTests
         Assert.DoesNotContain("MistakesPopup", game.Run("wait 5", "show Windows"));
         game.Run("wait 25", "tap Cell_4_1");
         Assert.Contains("MistakesPopup", game.Run("wait 1", "show Windows"));
+    }
+
+    [Fact]
+    public void Job12_HighlightedMistakesStayFixedAfterLeaving()
+    {
+        Game game = Heart();
+        game.Run("click SettingsFoldout", "click SettingsButton", "type MistakesDelayInput 1", "click SettingsClose");
+        game.Run("tap Cell_0_0", "wait 1", "click ShowMistakesButton", "click ExitButton", "wait 1", "click Card_Tinny", "click Level_1", "wait 1");
+        Assert.Equal("x", Looks(game, "Cell_0_0"));
     }
 
     [Fact]

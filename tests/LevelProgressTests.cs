@@ -35,6 +35,18 @@ public class LevelProgressTests
         Assert.False(Game.Get<Button>("HintButton").interactable);
     }
 
+    // Tall 2x10: a column run (along x) is longer than the width, so it is skipped, never thrown.
+    [Fact]
+    public void Job13_HintsOnANarrowPuzzleNeverThrow()
+    {
+        var game = new Game();
+        string shown = game.Run(new[] { "click CreateButton", "type NameInput Tall", "type WidthInput 2", "type HeightInput 10", "click GenerateButton",
+            "wait 1", "click SaveButton", "wait 1", "click Card_Tinny", "click Level_3", "wait 1", "click HideLinesButton" }
+            .Concat(Enumerable.Repeat("click HintButton", 10)).Append("show HintButton").ToArray());
+        Assert.DoesNotContain("Exception", shown);
+        Assert.Contains("HintAmount \"0\"", shown);
+    }
+
     [Fact]
     public void Job14_UndoRestoresThePreviousBoardAndTurnsOffWhenNothingIsLeft()
     {
@@ -53,6 +65,18 @@ public class LevelProgressTests
         Assert.Equal(0, Color(0, 1));
         Assert.Equal(0, Saved(Heart).GetOnlyFieldGrid(2, 1)[0, 1]);
         Assert.False(undo.interactable);
+    }
+
+    [Fact]
+    public void Job14_UndoAfterHintsAndAStrokeRestoresTheHintedBoard()
+    {
+        var game = new Game();
+        game.Run("click Card_Tinny", "click Level_2", "wait 1", "click HideLinesButton", "click HintButton", "click HintButton");
+        Assert.True(Game.Get<Button>("UndoButton").interactable);
+        var cells = Cells(GlobalSharedData.SelectedNonogram.Grid).Select(c => c.cell).ToList();
+        int[] hinted = cells.Select(c => c.GetCellColorData).ToArray();
+        game.Run("tap " + cells.First(c => c.GetCellColorData == 0).name, "click UndoButton");
+        Assert.Equal(hinted, cells.Select(c => c.GetCellColorData));
     }
 
     [Fact]

@@ -121,6 +121,34 @@ public class ToolsTests
     }
 
     [Fact]
+    public void Easing_InOutElasticIsHalfOnBothSidesOfItsMiddle()
+    {
+        Near(0.5f, EasyLogic.ApplyEase(Easy.EaseInOutElastic, 0.4999f), 0.01f);
+        Near(0.5f, EasyLogic.ApplyEase(Easy.EaseInOutElastic, 0.5001f), 0.01f);
+    }
+
+    // FloatToTween, FloatTween (fill), Vector2Tween (anchor move) and Vector3Tween (scale) each go end and back, a second each way.
+    [Fact]
+    public void Tween_PingPongGoesToTheEndAndBackEachSecond()
+    {
+        Transform t = new GameObject("T").transform;
+        RectTransform rect = Ui("R", Canvas());
+        var image = rect.gameObject.AddComponent<Image>();
+        float value = 0;
+        0f.ToFloat(10, 3).OnUpdate(v => value = v).SetEasy(Easy.EasePingPong);
+        image.fillAmount = 0;
+        image.ToFillAmount(1, 3).SetEasy(Easy.EasePingPong);
+        rect.ToAnchorMove(new Vector2(10, 0), 3).SetEasy(Easy.EasePingPong);
+        t.ToLocalScale(Vector3.one * 11, 3).SetEasy(Easy.EasePingPong);
+        Func<float>[] read = { () => value, () => image.fillAmount * 10, () => rect.anchoredPosition.x, () => t.localScale.x - 1 };
+
+        EngineHost.RunSeconds(1);
+        Assert.All(read, r => Assert.InRange(r(), 9f, 10f));
+        EngineHost.RunSeconds(1);
+        Assert.All(read, r => Assert.InRange(r(), 0f, 1f));
+    }
+
+    [Fact]
     public void Tween_CycleSwapsEnds()
     {
         Transform t = new GameObject("T").transform;

@@ -1,4 +1,5 @@
 using System.Linq;
+using Peltalix.Nonogram.CodeBase.NonogramLogic.Views.CanvasGrid;
 using Peltalix.Tests;
 using UnityEngine;
 using Xunit;
@@ -35,6 +36,16 @@ public class ZoomTests
         game.Run("scroll Viewport -600 0");
         // Moved past the screen's left edge, the row hints stay on screen over the grid.
         Assert.True(Game.Find("Cell_0_0").transform.position.x < 0 && row.position.x > 0);
+    }
+
+    [Fact]
+    public void Job17_AHintKeptOverTheGridIsTappedNotTheCellUnderIt()
+    {
+        var game = new Game();
+        game.Run(new[] { "click Card_Tinny", "click Level_1", "wait 1", "click HideLinesButton" }.Concat(Enumerable.Repeat("click ZoomIn", 10))
+            .Append("tap ColumnHints/Hint[2,0]").ToArray());
+        Assert.Equal(0, Game.Get<CellCanvas>("Cell_2_2").GetCellColorData);
+        Assert.Equal(1, Game.Find("ColumnHints").GetComponentsInChildren<HintCanvas>().Single(h => h.name == "Hint[2,0]").IsEmpty);
     }
 
     private static float Zoom(Game game, string button, int times)

@@ -86,7 +86,7 @@ namespace Peltalix.Tools.Tween
                         return 0;
                     if (t == 1)
                         return 1;
-                    return (t < 0.5f) ? -(Mathf.Pow(2f, 20f * t - 10f) * Mathf.Sin((20f * t - 11.125f) * 2f * Mathf.PI)) / 2f : Mathf.Pow(2f, -20f * t + 10f) * Mathf.Sin((20f * t - 11.125f) * 2f * Mathf.PI) / 2f + 1;
+                    return (t < 0.5f) ? -(Mathf.Pow(2f, 20f * t - 10f) * Mathf.Sin((20f * t - 11.125f) * 2f * Mathf.PI / 4.5f)) / 2f : Mathf.Pow(2f, -20f * t + 10f) * Mathf.Sin((20f * t - 11.125f) * 2f * Mathf.PI / 4.5f) / 2f + 1;
                 case Easy.EaseInBounce:
                     return 1 - EaseOutBounce(1 - t);
                 case Easy.EaseOutBounce:

@@ -45,7 +45,7 @@ namespace Peltalix.Tools.Tween.TweenRealisation
                 float t = (Time.time - StartTime) / Duration;
                 float easedT = EaseType switch
                 {
-                    Easy.EasePingPong => EasyLogic.ApplyEase(EaseType, Time.time - StartTime),
+                    Easy.EasePingPong => EasyLogic.ApplyEase(EaseType, Time.time - StartTime, 1),
                     _ => EasyLogic.ApplyEase(EaseType, t),
                 };
                 float currentValue = Mathf.Lerp(_startValue, _endValue, easedT);

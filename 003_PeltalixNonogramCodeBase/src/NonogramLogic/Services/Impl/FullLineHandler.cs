@@ -69,10 +69,8 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Services.Impl
             
             for (int i = 0; i < isolatedRow.Length; i++)
             {
-                // Unset cells (-1) do not break the match; only a set value that differs from the
-                // solution does.
-                if (isolatedRow[i].GetCellColorData != -1 && 
-                    isolatedRow[i].GetCellColorData != gridLine[i])
+                // A crossed cell (-1) counts as empty (0), so it matches only an empty solution cell.
+                if (Mathf.Max(isolatedRow[i].GetCellColorData, 0) != gridLine[i])
                 {
                     return false; 
                 }

@@ -30,6 +30,8 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Services.Impl
         private INonogramSaveHandler _nonogramSaveHandler;
         [Inject]
         private IGameplayStateController _gameplayStateController;
+        [Inject]
+        private IMoveBack _moveBack;
         
         private NonogramData _nonogramData;
         
@@ -81,6 +83,7 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Services.Impl
                 HintsAmount = Amount,
                 Grid = new SerializableGrid(_field.GetRawData)
             };
+            _moveBack.AddActionToHistory(newSave.Grid);
             _nonogramSaveModel.Save(newSave);
             _nonogramSaveHandler.CallSavedAction();
             OnHintUsed?.Invoke();
@@ -94,8 +97,8 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Services.Impl
 
             // A run longer than the line would go past the grid, so the hint is skipped, yet the
             // count was already spent.
-            if (type == HintType.Column && amount > height ||
-                type == HintType.Row    && amount > width)
+            if (type == HintType.Column && amount > width ||
+                type == HintType.Row    && amount > height)
             {
                 Debug.LogError("Amount hint bigger, then selected size");
                 return;

@@ -64,7 +64,7 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Services.Impl
             // Win and undo handlers are wired only if the state is Default when Initialize runs.
             if (_state == GameplayState.Gameplay)
             {
-                _mistakeHandler.OnFixedMistake += ShowWinPopupIfComplete;
+                _mistakeHandler.OnFixedMistake += OnEndAction;
                 _moveBack.OnMoveBack += OnMoveBack;
             }
         }

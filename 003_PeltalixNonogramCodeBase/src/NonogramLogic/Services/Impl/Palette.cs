@@ -81,8 +81,8 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Services.Impl
             }
             _nonogramData.Palette.Add(color);
             _nonogramCreator.Save(_nonogramData);
-            // Reinitializing renumbers every index, so cells already painted with later indices
-            // may point to other colours after a removal.
+            // Reinitializing renumbers every index; after a removal, cells of later colours move
+            // down with them (CellCanvas.OnUpdatePalette).
             Initialize(_nonogramData, null);
             var colorInfo = new KeyValuePair<int, Color>(GetIndexByColor(color), color);
             OnUpdatePalette?.Invoke(null, colorInfo);

@@ -38,7 +38,8 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Views.CanvasGrid
 
         /// <summary>
         /// When the cell's colour index is replaced, the cell switches to the new index; when that
-        /// colour is removed, the cell becomes None. Both changes happen without animation.
+        /// colour is removed, the cell becomes None and cells of later colours move down one index.
+        /// These changes happen without animation.
         /// </summary>
         private void OnUpdatePalette(KeyValuePair<int, Color>? from, KeyValuePair<int, Color>? to)
         {
@@ -54,6 +55,10 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Views.CanvasGrid
                     {
                         SetData(CellData.GetNoneCellData(), AnimationType.None);
                     }
+                }
+                else if (to == null && GetCellColorData > from.Value.Key)
+                {
+                    SetData(CellData.GetColorCellData(GetCellColorData - 1), AnimationType.None);
                 }
             }
         }

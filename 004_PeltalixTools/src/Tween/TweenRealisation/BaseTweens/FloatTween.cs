@@ -36,7 +36,7 @@ namespace Peltalix.Tools.Tween.TweenRealisation.BaseTweens
 
                 if (EaseType == Easy.EasePingPong)
                 {
-                    easedT = EasyLogic.ApplyEase(EaseType, Time.time - StartTime);
+                    easedT = EasyLogic.ApplyEase(EaseType, Time.time - StartTime, 1);
                 }
                 else
                 {

@@ -37,7 +37,7 @@ namespace Peltalix.Tools.Tween.TweenRealisation.BaseTweens
                 float t = (Time.time - StartTime) / Duration;
                 float easedT = EaseType != Easy.EasePingPong? 
                     EasyLogic.ApplyEase(EaseType, t):
-                    EasyLogic.ApplyEase(EaseType, Time.time - StartTime);
+                    EasyLogic.ApplyEase(EaseType, Time.time - StartTime, 1);
 
                 SetValue(Vector2.Lerp(_startValue, _endValue, easedT));
 

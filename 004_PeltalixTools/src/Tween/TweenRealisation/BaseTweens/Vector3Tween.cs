@@ -39,7 +39,7 @@ namespace Peltalix.Tools.Tween.TweenRealisation.BaseTweens
 
                 easedT = EaseType != Easy.EasePingPong ?
                     EasyLogic.ApplyEase(EaseType, t) :
-                    EasyLogic.ApplyEase(EaseType, Time.time - StartTime);
+                    EasyLogic.ApplyEase(EaseType, Time.time - StartTime, 1);
 
                 SetValue(Vector3.Lerp(_startValue, _endValue, easedT));
 
