@@ -6,12 +6,11 @@ using System.IO.Compression;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
-using Peltalix.DI;
-using Peltalix.Nonogram.CodeBase.CreateNonogram;
+using Newtonsoft.Json;
 using Peltalix.Nonogram.CodeBase.NonogramLogic.Data;
+using Peltalix.Nonogram.CodeBase.SavesGeneral.JsonConverters;
 using Peltalix.Nonogram.Plugins.iOS;
 using Peltalix.Nonogram.Plugins.Windows;
-using Peltalix.Player;
 using Peltalix.Tests;
 using UnityEngine;
 using UnityEngine.UI;
@@ -42,12 +41,7 @@ public class CustomPuzzleTests
         Assert.Contains("MinPixelsSlider", popup);
 
         game.Run("type HeightInput 2", "type NameInput Wide");
-        PointerSimulator.Click(Game.Find("GenerateButton"));
-        EngineHost.RunFrames(10);
-        Assert.InRange(Game.Get<Image>("ShadeImage").color.a, 0.1f, 0.9f);
-        Assert.NotNull(Game.Find("MainScreen"));
-
-        game.Run("wait 1");
+        game.Run("click GenerateButton", "wait 1");
         Assert.False(Game.Find("CreateCustomNonogramPopup").activeSelf);
         Assert.True(Game.Find("CreatingGroup").activeInHierarchy);
         Assert.Equal(160, Filled(game).Length);
@@ -180,7 +174,7 @@ public class CustomPuzzleTests
 
     private static IReadOnlyList<NonogramData> Customs()
     {
-        return SceneContext.ProjectContainer.Resolve<INonogramsList>().CustomNonograms;
+        return JsonConvert.DeserializeObject<List<NonogramData>>(PlayerPrefs.GetString("CustomNonogramSaveModel"), new ColorJsonConverter());
     }
 
     private static string[] Names(string shown)

@@ -1,7 +1,7 @@
-using System.IO;
 using Peltalix.GlobalVisual.BaseUIAnimation.Buttons;
 using Peltalix.Nonogram.CodeBase.ClickAnimation;
 using Peltalix.Player;
+using Peltalix.Tests;
 using UnityEngine;
 using Xunit;
 
@@ -11,7 +11,7 @@ public class MenuEffectsTests
     [Fact]
     public void Job7_TapOffUiSpawnsAnEffectThatGrowsShrinksAndGoes()
     {
-        Start();
+        new Game();
         var handler = Object.FindObjectOfType<FreeClickHandler>();
 
         Press(PointerSimulator.ScreenCenter(GameObject.Find("CoinsIcon")));
@@ -45,9 +45,9 @@ public class MenuEffectsTests
     [Fact]
     public void Job7_MainScreenFadesAndSlidesInWhenShown()
     {
-        PlayerSession session = Start();
+        var game = new Game();
         var screen = (RectTransform)Object.FindObjectOfType<ElementShower>().transform;
-        session.Execute("click Card_Tinny");
+        game.Run("click Card_Tinny");
         Assert.False(screen.gameObject.activeInHierarchy);
         var group = screen.GetComponent<CanvasGroup>();
         Vector2 rest = screen.anchoredPosition;
@@ -60,14 +60,6 @@ public class MenuEffectsTests
         EngineHost.RunSeconds(0.5f);
         Assert.Equal(1, group.alpha);
         Assert.Equal(rest, screen.anchoredPosition);
-    }
-
-    private static PlayerSession Start()
-    {
-        string prefs = Path.Combine(Path.GetTempPath(), "menu-effects-prefs.json");
-        File.Delete(prefs);
-        System.Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", prefs);
-        return PlayerSession.Start();
     }
 
     // The mouse pressed and released at a screen point, as a tap.

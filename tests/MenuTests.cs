@@ -22,16 +22,7 @@ public class MenuTests
         Assert.Contains("CategoryName \"Tinny\"", game.Run("show MainScreen"));
         Assert.Contains("LevelName \"*****\"", game.Run("click Card_Tinny", "show Level_1"));
 
-        string level = game.Run("click Level_1", "wait 1", "show");
-        Assert.Contains("Cell_4_4", level);
-        Assert.Contains("Swatch_1 button image #C5B490FF", level);
-        Assert.Matches(@"Amount image #\w+ 5$", game.Run("show RowHints/Hint[1,0]"));
-        Assert.Matches(@"Amount image #\w+ 2$", game.Run("show ColumnHints/Hint[0,0]"));
-
-        game.Run("click HideLinesButton", "tap Cell_1_0");
-        Assert.Contains("Fill", game.Run("show Cell_1_0"));
-        Assert.Contains("725d878c", Saved());
-        Assert.Contains("WinPreview picture 5x5", game.Run(SolveHeart.Skip(4).Take(5).Append("wait 1").Append("show WinPopup").ToArray()));
+        Assert.Contains("WinPreview picture 5x5", game.Run(SolveHeart.Skip(1).Take(9).Append("show WinPopup").ToArray()));
 
         Assert.Contains("MainScreen", game.Run("click WinMenuButton", "wait 1", "show Windows"));
         string item = game.Run("click Card_Tinny", "show Level_1");

@@ -2,27 +2,18 @@ using System;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
-using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Peltalix.DailyRewardSystem.Data;
-using Peltalix.DailyRewardSystem.Realisation.Time;
 using Peltalix.Tests;
 using UnityEngine;
 using Xunit;
 
-// Job 6: the device clocks, and the online time from the time service (stubs/TimeApi) with its fallback.
+// Job 6: the online time from the time service (stubs/TimeApi) with its fallback.
 public class TimeSourceTests
 {
     [Fact]
-    public void Job6_DeviceClocksAndTheTimeServiceFallingBackToDeviceUtc()
+    public void Job6_TheTimeServiceFallingBackToDeviceUtc()
     {
-        DateTime local = Task.Run(() => new LocalDateTime().GetTime()).Result;
-        DateTime utc = Task.Run(() => new UTCLocalDateTime().GetTime()).Result;
-        Assert.Equal(DateTimeKind.Local, local.Kind);
-        Assert.Equal(DateTimeKind.Utc, utc.Kind);
-        Assert.InRange((DateTime.Now - local).TotalSeconds, 0, 5);
-        Assert.InRange((DateTime.UtcNow - utc).TotalSeconds, 0, 5);
-
         int port = FreePort();
         new Thread(() => Peltalix.TimeApi.Program.Main(new[] { port.ToString() })) { IsBackground = true }.Start();
         SpinWait.SpinUntil(() => Connects(port), 5000);

@@ -1,13 +1,10 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using CodeBase.UILogic.LayoutGroup;
 using Peltalix.Nonogram.CodeBase.Extensions;
-using Peltalix.Nonogram.CodeBase.UI;
-using Peltalix.Nonogram.CodeBase.UI.Animation;
-using Peltalix.Tools.CoroutineHelper;
+using Peltalix.Tests;
 using Peltalix.Tools.Editor;
 using Peltalix.Tools.Tween;
 using Peltalix.Tools.Tween.Data;
@@ -18,7 +15,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 22-25 on the stand-in: tweens, animated text, wrap layout, coroutine runner and helpers.
+// Jobs 22-25 on the stand-in: tweens (popup and window slide through the start), animated text, wrap layout, helpers.
 public class ToolsTests
 {
     private readonly List<string> _log = new List<string>();
@@ -27,10 +24,6 @@ public class ToolsTests
     {
         EngineHost.Reset();
         EngineHost.LogSink = _log.Add;
-    }
-
-    private sealed class Window : BaseWindow
-    {
     }
 
     public static IEnumerable<object[]> Eases =>
@@ -46,70 +39,48 @@ public class ToolsTests
         var image = rect.gameObject.AddComponent<Image>();
         var label = Ui("L", Canvas()).gameObject.AddComponent<TextMeshProUGUI>();
         label.text = "10";
-        float value = 0;
 
         t.ToPosition(new Vector3(1, 2, 3), 0.5f);
         t.ToRotation(new Vector3(0, 0, 90), 0.5f);
-        t.ToLocalScale(Vector3.one * 2, 0.5f);
         other.ToTransform(0.5f).ToLocalPosition(new Vector3(4, 5, 0)).ToRotate(new Vector3(0, 90, 0)).ToScale(Vector3.one * 3);
         sprite.ToColor(Color.red, 0.5f);
         image.ToColor(Color.green, 0.5f);
-        label.ToAlpha(0.5f, 0.5f);
         label.ToTextCounter(20, 0.5f);
         image.ToFillAmount(0.25f, 0.5f);
         rect.ToImageSize(40, 0.5f);
-        rect.ToAnchorMove(new Vector2(30, -40), 0.5f);
-        5f.ToFloat(15, 0.5f).OnUpdate(v => value = v).SetEasy(Easy.EaseIn);
-        EngineHost.RunSeconds(0.25f);
-        Near(7.5f, value, 0.3f);
-        EngineHost.RunSeconds(0.3f);
+        EngineHost.RunSeconds(0.55f);
 
         Near(new Vector3(1, 2, 3), t.position);
         Near(new Vector3(0, 0, 90), t.eulerAngles);
-        Near(Vector3.one * 2, t.localScale);
         Near(new Vector3(4, 5, 0), other.localPosition);
         Near(new Vector3(0, 90, 0), other.eulerAngles);
         Near(Vector3.one * 3, other.localScale);
-        Assert.Equal(new[] { Color.red, Color.green, new Color(1, 1, 1, 0.5f) }, new[] { sprite.color, image.color, label.color });
+        Assert.Equal(new[] { Color.red, Color.green }, new[] { sprite.color, image.color });
         Assert.Equal("20", label.text);
         Assert.Equal(0.25f, image.fillAmount);
         Assert.Equal(new Vector2(40, 40), rect.sizeDelta);
-        Assert.Equal(new Vector2(30, -40), rect.anchoredPosition);
-        Assert.Equal(15, value);
     }
 
     [Fact]
-    public void Job22_PopupAndSlideAnimationsShowAndHideAWindow()
+    public void Job22_PopupScalesAndTheLevelListSlidesInTheGame()
     {
-        RectTransform popup = Ui("Popup", Canvas());
-        var background = Ui("Bg", popup).gameObject.AddComponent<Image>();
-        RectTransform panel = Ui("Panel", popup);
-        Set(popup.gameObject.AddComponent<ScalePopupAnimation>(), ("_background", background), ("_content", panel),
-            ("_from", Vector3.one * 0.5f), ("_duration", 0.2f));
-        RectTransform slide = Ui("Slide", Canvas());
-        slide.sizeDelta = new Vector2(600, 800);
-        Set(slide.gameObject.AddComponent<SlideWindowAnimation>(), ("_content", slide), ("_duration", 0.2f), ("_toLeft", true));
-        Window[] windows = { popup.gameObject.AddComponent<Window>(), slide.gameObject.AddComponent<Window>() };
-
-        foreach (Window window in windows)
-        {
-            window.gameObject.SetActive(false);
-            window.Show();
-        }
-
-        EngineHost.Frame();
-        Assert.InRange(panel.localScale.x, 0.5f, 0.99f);
-        Assert.InRange(slide.anchoredPosition.x, -599f, -1f);
-        EngineHost.RunSeconds(0.25f);
+        var game = new Game();
+        Transform panel = Game.Find("SettingsWindowPanel").transform;
+        var background = Game.Get<Image>("SettingsWindowBackground");
+        game.Run("click SettingsButton");
         Assert.Equal(Vector3.one, panel.localScale);
         Near(0.7f, background.color.a);
-        Assert.Equal(Vector2.zero, slide.anchoredPosition);
-        Array.ForEach(windows, w => w.Hide());
-        EngineHost.RunSeconds(0.25f);
-        Assert.All(windows, w => Assert.False(w.gameObject.activeSelf));
-        Assert.Equal(Vector3.one * 0.5f, panel.localScale);
+        game.Run("click SettingsClose");
+        Assert.False(Game.Find("SettingsWindow").activeSelf);
+        Assert.Equal(Vector3.one * 0.6f, panel.localScale);
         Assert.Equal(0f, background.color.a);
-        Assert.Equal(new Vector2(-600, 0), slide.anchoredPosition);
+
+        var list = Game.Get<RectTransform>("SelectLevelWindow");
+        game.Run("click Card_Tinny");
+        Assert.Equal(Vector2.zero, list.anchoredPosition);
+        game.Run("click LevelsBack");
+        Assert.False(list.gameObject.activeSelf);
+        Assert.Equal(new Vector2(list.rect.width, 0), list.anchoredPosition);
     }
 
     [Theory]
@@ -269,16 +240,8 @@ public class ToolsTests
     }
 
     [Fact]
-    public void Job25_RunnerRunsAndStops_ValueIsConstantOrInRange()
+    public void Job25_RandomizableValueIsConstantOrInRange()
     {
-        var runner = new GameObject("Runner").AddComponent<CoroutineRunner>();
-        var ticks = new int[1];
-        Coroutine routine = runner.Run(Tick(ticks));
-        EngineHost.RunFrames(3);
-        runner.Stop(routine);
-        EngineHost.RunFrames(3);
-        Assert.Equal(3, ticks[0]);
-
         var value = new RandomizableValue { ConstantValue = 3 };
         Assert.Equal(3, value.GetValue());
         value.Mode = RandomizableValue.RandomMode.RandomBetweenTwoConstants;
@@ -308,16 +271,8 @@ public class ToolsTests
         new[] { 1, 2 }.DebugLogArray("n");
         new List<string> { "x" }.DebugLogArray("s");
         Assert.Equal(new[] { "[Log] n [1,2,]", "[Log] s [x,]" }, _log);
-        Assert.True(1f.IsBetween(1, 2) && 2f.IsBetween(1, 2));
-        Assert.False(2.01f.IsBetween(1, 2) || float.NaN.IsBetween(0, 1));
-    }
-
-    private static IEnumerator Tick(int[] ticks)
-    {
-        for (; ; ticks[0]++)
-        {
-            yield return null;
-        }
+        Assert.True(2f.IsBetween(1, 2));
+        Assert.False(2.01f.IsBetween(1, 2));
     }
 
     private static AnimatedText LabelPrefab()

@@ -52,9 +52,7 @@ namespace Peltalix.DI
 
         public void RegisterSignal<T>() where T : new() => Register(new T());
 
-        public T Resolve<T>() => (T)Resolve(typeof(T));
-
-        public object Resolve(Type type)
+        private object Resolve(Type type)
         {
             if (type == typeof(DIContainer))
                 return this;

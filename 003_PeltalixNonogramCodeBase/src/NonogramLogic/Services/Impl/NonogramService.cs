@@ -61,7 +61,7 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Services.Impl
             _filedClickHandler.OnClickHint += OnClickHint;
             _filedClickHandler.OnEndAction += OnEndAction;
             _filedClickHandler.OnStartAction += OnStartAction;
-            // Win and undo handlers are wired only if the state is Default when Initialize runs.
+            // Win and undo handlers are wired only if the state is Gameplay when Initialize runs.
             if (_state == GameplayState.Gameplay)
             {
                 _mistakeHandler.OnFixedMistake += OnEndAction;

@@ -70,7 +70,7 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Services.Impl
         }
 
         /// <summary>
-        /// Editing is only for non-Default states, like the puzzle editor.
+        /// Editing is only for non-Gameplay states, like the puzzle editor.
         /// </summary>
         public void AddColor(Color color)
         {

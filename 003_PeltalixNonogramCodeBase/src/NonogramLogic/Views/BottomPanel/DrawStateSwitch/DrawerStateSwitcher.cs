@@ -29,14 +29,14 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Views.BottomPanel.DrawStateSw
 
         private void OnChangeColor(Color? color)
         {
-            // Any palette change turns the switch back on, which returns the draw mode to Regular
+            // Any palette change turns the switch back on, which returns the draw mode to Color
             // through OnChangeState.
             _switch.SetSwitch(true, false);
         }
 
         private void OnChangeState(bool isOn)
         {
-            // On means Regular drawing; off means the Empty marking mode.
+            // On means Color drawing; off means the Empty marking mode.
             _cellDrawerState.SetDrawState(isOn ? DrawState.Color : DrawState.Empty);
         }
     }
