@@ -25,7 +25,7 @@ namespace UnityEngine.Networking
         public bool isDone => webRequest.isDone;
     }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         public enum Result
         {
@@ -36,6 +36,7 @@ namespace UnityEngine.Networking
         }
 
         private static readonly HttpClient Client = new HttpClient();
+        private readonly CancellationTokenSource _abort = new CancellationTokenSource();
         private volatile bool _isDone;
 
         public UnityWebRequest(string url)
@@ -73,7 +74,7 @@ namespace UnityEngine.Networking
         {
             try
             {
-                using HttpResponseMessage response = await Client.GetAsync(target);
+                using HttpResponseMessage response = await Client.GetAsync(target, _abort.Token);
                 string body = await response.Content.ReadAsStringAsync();
                 Finish(response.IsSuccessStatusCode ? Result.Success : Result.ProtocolError, body);
             }
@@ -92,6 +93,12 @@ namespace UnityEngine.Networking
 
             result = outcome;
             _isDone = true;
+        }
+
+        // Aborts a request still in flight; its callers are done with it.
+        public void Dispose()
+        {
+            _abort.Cancel();
         }
     }
 }

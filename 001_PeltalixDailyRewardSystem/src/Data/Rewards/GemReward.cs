@@ -1,5 +1,8 @@
+using System;
+
 namespace Peltalix.DailyRewardSystem.Data.Rewards
 {
+    [Serializable]
     public class GemReward : Reward
     {
         /// <summary>

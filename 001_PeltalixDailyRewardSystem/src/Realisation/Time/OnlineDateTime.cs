@@ -16,7 +16,8 @@ namespace Peltalix.DailyRewardSystem.Realisation.Time
 
         public async Task<DateTime> GetTime()
         {
-            var request = UnityWebRequest.Get("https://timeapi.io/api/time/current/zone?timeZone=Etc%2FGMT-0");
+            // Disposed on every return, which also aborts a request given up on.
+            using var request = UnityWebRequest.Get("https://timeapi.io/api/time/current/zone?timeZone=Etc%2FGMT-0");
 
             var requestOperation = request.SendWebRequest();
 

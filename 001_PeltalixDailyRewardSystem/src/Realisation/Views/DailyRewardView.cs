@@ -59,6 +59,7 @@ namespace Peltalix.DailyRewardSystem.Realisation.Views
                 Destroy(child.gameObject);
             }
             
+            _claimDays.Clear();
             
             // The loop index is the day index passed to CanClaimReward and ClaimReward, so Days
             // order must match that indexing.
@@ -84,8 +85,7 @@ namespace Peltalix.DailyRewardSystem.Realisation.Views
         }
 
         /// <summary>
-        /// Indexes are added on each raise and never removed here; duplicates are filtered only by
-        /// CanClaimReward failing on the second attempt.
+        /// Indexes of the days due at the last raise; cleared on each raise with the day row.
         /// </summary>
         private List<int> _claimDays = new List<int>();
         
