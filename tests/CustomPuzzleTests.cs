@@ -57,6 +57,12 @@ public class CustomPuzzleTests
         Environment.SetEnvironmentVariable("GALLERY_IMAGE", square + ".missing");
         Assert.Contains("[Error] Error of load image", game.Run("click CreateButton", "click LoadImageButton"));
         Assert.False(Game.Find("ImagePreview").activeSelf);
+        // A file that is no PNG or JPEG is an error too, not a picture.
+        string text = Path.GetTempFileName();
+        File.WriteAllText(text, "not a picture");
+        Environment.SetEnvironmentVariable("GALLERY_IMAGE", text);
+        Assert.Contains("[Error] Error of load image", game.Run("click LoadImageButton"));
+        Assert.False(Game.Find("ImagePreview").activeSelf);
 
         Environment.SetEnvironmentVariable("GALLERY_IMAGE", square);
         Assert.Contains("PreviewImage picture 40x40", game.Run("click LoadImageButton", "show ImagePreview"));

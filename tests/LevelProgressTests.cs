@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json;
 using Peltalix.Nonogram.CodeBase.NonogramLogic.Save;
 using Peltalix.Nonogram.CodeBase.NonogramLogic.Views.CanvasGrid;
@@ -35,16 +36,17 @@ public class LevelProgressTests
         Assert.False(Game.Get<Button>("HintButton").interactable);
     }
 
-    // Tall 2x10: a column run (along x) is longer than the width, so it is skipped, never thrown.
+    // Tall 2x10: a column run (along x) is longer than the width, so it is skipped, never thrown, and spends no hint.
     [Fact]
-    public void Job13_HintsOnANarrowPuzzleNeverThrow()
+    public void Job13_HintsOnANarrowPuzzleNeverThrowAndASkippedOneIsNotSpent()
     {
         var game = new Game();
         string shown = game.Run(new[] { "click CreateButton", "type NameInput Tall", "type WidthInput 2", "type HeightInput 10", "click GenerateButton",
             "wait 1", "click SaveButton", "wait 1", "click Card_Tinny", "click Level_3", "wait 1", "click HideLinesButton" }
             .Concat(Enumerable.Repeat("click HintButton", 10)).Append("show HintButton").ToArray());
         Assert.DoesNotContain("Exception", shown);
-        Assert.Contains("HintAmount \"0\"", shown);
+        int skipped = Regex.Matches(shown, "Amount hint bigger").Count;
+        Assert.Contains($"HintAmount \"{skipped}\"", shown);
     }
 
     [Fact]

@@ -58,9 +58,10 @@ namespace Peltalix.Nonogram.CodeBase.CreateNonogram
         /// </summary>
         public static NonogramData CreateNonogramFromImage(NonogramData reference, CustomNonogramDraftData customData)
         {
-            NonogramData nonogramData =
-                ParseImageToNonogramData(
-                    ResizeTexture(customData.Preview.texture, customData.Width, customData.Height), customData);
+            Texture2D resized = ResizeTexture(customData.Preview.texture, customData.Width, customData.Height);
+            NonogramData nonogramData = ParseImageToNonogramData(resized, customData);
+            // The resized copy survives scene loads, so it is destroyed once read.
+            UnityEngine.Object.Destroy(resized);
             // The Id is copied only when the reference has a name. The name is always taken from
             // the draft at the next step.
             if (reference != null && !string.IsNullOrEmpty(reference.Name))
@@ -100,6 +101,7 @@ namespace Peltalix.Nonogram.CodeBase.CreateNonogram
             result.Apply();
             RenderTexture.active = null;
             temp.Release();
+            UnityEngine.Object.Destroy(temp);
 
             return result;
         }

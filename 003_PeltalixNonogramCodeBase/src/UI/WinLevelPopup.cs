@@ -53,13 +53,12 @@ namespace Peltalix.Nonogram.CodeBase.UI
 
         private void OnEnable()
         {
-	        // Added on each enable but removed only on destroy, so every extra enable adds another
-	        // copy of each listener.
+	        // Added on each enable and removed on each disable, so each button holds one copy.
 	        _next.onClick.AddListener(StartNextNonogram);
 	        _menu.onClick.AddListener(OnMenu);
         }
 
-        private void OnDestroy()
+        private void OnDisable()
 		{
 			_next.onClick.RemoveListener(StartNextNonogram);
 			_menu.onClick.RemoveListener(OnMenu);

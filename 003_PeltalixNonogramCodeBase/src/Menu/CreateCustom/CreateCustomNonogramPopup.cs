@@ -65,8 +65,8 @@ namespace Peltalix.Nonogram.CodeBase.Menu.CreateCustom
             _galleryLoader.OnImageLoaded += OnImageLoaded;
             _galleryLoader.OnError += OnErrorImageLoaded;
 
-            // Runs before the draft exists, so this call dereferences _customNonogramDraftData
-            // while it is still null.
+            // Runs before the draft is seeded; the struct's IsColor it sets is set again just
+            // below.
             OnChangedIsColor(_isColor.isOn);
             // The draft is seeded from current control values so that fields never touched by the
             // user still carry their defaults.

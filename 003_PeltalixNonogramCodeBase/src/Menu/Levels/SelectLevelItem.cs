@@ -58,16 +58,16 @@ namespace Peltalix.Nonogram.CodeBase.Menu.Levels
         }
 
         /// <summary>
-        /// Shows the player's progress in place of the solution; grid size comes from the longest
-        /// clue lists.
+        /// Shows the player's progress in place of the solution; the saved grid holds the hint
+        /// area too, whose size comes from the longest clue lists.
         /// </summary>
         private void SetStartedState(NonogramData nonogramData, NonogramSaveData saveData, bool maskName)
         {
             _preview.transform.rotation = Quaternion.identity;
             _preview.transform.localScale = new Vector3(1, 1, 1);
 
-            // Row count and column count are taken as the largest clue-run count among rows and
-            // among columns.
+            // The hint area is as wide as the most clues in a row and as tall as the most clues in
+            // a column; GetOnlyFieldGrid strips it.
             var sizeX = nonogramData.Rows.Count > 0 ? nonogramData.Rows.Max(c => c.Length) : 0;
             var sizeY = nonogramData.Columns.Count > 0 ? nonogramData.Columns.Max(r => r.Length) : 0; 
             var grid = saveData.GetOnlyFieldGrid(sizeX, sizeY);

@@ -52,8 +52,10 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Preview
 
         private void FillTransparentPixels()
         {
-            // Builds a new texture from the current grid on every redraw.
+            // Builds a new texture from the current grid on every redraw; the previous one is
+            // destroyed.
             PreviewData previewData = PreviewTextureCreator.GeneratePreview(GetColorByGrid(_grid.RawGrid));
+            Destroy(_previewImage.texture);
             _previewImage.texture = previewData.Texture;
         }
 

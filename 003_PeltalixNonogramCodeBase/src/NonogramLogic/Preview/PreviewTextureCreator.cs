@@ -14,9 +14,8 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Preview
         
         public static PreviewData GetQuestionMarkTexture()
         {
-            // Builds a new texture from the built-in matrix whenever _questionMarkPreviewData is
-            // null. Nothing in this class assigns that field.
-            return _questionMarkPreviewData ?? GeneratePreview(_questionMarksMatrix);
+            // Builds the texture from the built-in matrix once and keeps it for later calls.
+            return _questionMarkPreviewData ??= GeneratePreview(_questionMarksMatrix);
         }
 
         /// <summary>

@@ -176,6 +176,9 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Views
         private void OnDestroy()
         {
             _gameplayStateController.Unregister(this);
+            _nonogramService.OnLoadNonogram -= Initialize;
+            _zoom.OnZoom -= HandleZoom;
+            _scrollRect.onValueChanged.RemoveListener(OnScroll);
         }
 
         public virtual void OnChangeState(GameplayState state)

@@ -60,9 +60,8 @@ namespace Peltalix.Nonogram.CodeBase.Menu.CreateCustom.UIItems
                 if (val > _maxValue || val < _minValue)
                 {
                     val = Mathf.Clamp(val, _minValue, _maxValue);
-                    // The clamped text is written with the current culture, unlike the invariant
-                    // parse above.
-                    _input.SetTextWithoutNotify(val.ToString());
+                    // The clamped text is written with the invariant culture, as the parse above reads it.
+                    _input.SetTextWithoutNotify(val.ToString(CultureInfo.InvariantCulture));
                 }
 
                 // Uses SetValueWithoutNotify so the slider does not echo the change back into

@@ -70,11 +70,13 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Services.Impl
         {
             if (!CanUse())
                 return false;
-            Amount--;
 
-            // Row or column orientation is picked at random for each hint.
+            // Row or column orientation is picked at random for each hint; a run that doesn't fit
+            // reveals nothing and spends nothing.
             var hintType = EnumExtensions.GetRandom();
-            SelectCells(hintType, AmountCellsForHint);
+            if (!SelectCells(hintType, AmountCellsForHint))
+                return false;
+            Amount--;
             
             // The save copies the current board after the revealed cells are applied, so the
             // reveal persists.
@@ -90,18 +92,17 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Services.Impl
             return true;
         }
 
-        private void SelectCells(HintType type, int amount)
+        private bool SelectCells(HintType type, int amount)
         {
             int width = _grid.RawGrid.GetLength(0);
             int height = _grid.RawGrid.GetLength(1);
 
-            // A run longer than the line would go past the grid, so the hint is skipped, yet the
-            // count was already spent.
+            // A run longer than the line would go past the grid, so the hint is skipped.
             if (type == HintType.Column && amount > width ||
                 type == HintType.Row    && amount > height)
             {
                 Debug.LogError("Amount hint bigger, then selected size");
-                return;
+                return false;
             }
 
             foreach (var (x, y) in GetRandomCells(type, amount))
@@ -113,6 +114,8 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Services.Impl
                     CellData.GetColorCellData(_nonogramData.Grid[x, y]);
                 _grid.CellsGrid[x, y].SetData(data, AnimationType.Highlight, false);
             }
+
+            return true;
         }
 
         /// <summary>

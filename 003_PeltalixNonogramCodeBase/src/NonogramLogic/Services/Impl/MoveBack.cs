@@ -57,8 +57,7 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Services.Impl
             };
             _nonogramSaveModel.Save(saveData);
             OnMoveBack?.Invoke(saveData);
-            // Returns false even after a successful undo.
-            return false;
+            return true;
         }
         
         private List<SerializableGrid> _gridActionsHistory = new List<SerializableGrid>();

@@ -52,6 +52,7 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Services.Impl
         {
             // A second Initialize is ignored, so subscriptions are never doubled.
             if (_isInited) return;
+            _isInited = true;
             _gameplayStateController.Register(this);
             
             SelectedNonogram = nonogramData;

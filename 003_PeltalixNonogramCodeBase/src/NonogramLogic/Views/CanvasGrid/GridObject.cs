@@ -50,10 +50,11 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Views.CanvasGrid
         
         protected void HighlightAnimateImage(Image image, bool changeColor = false, Action onComplete = null)
         {
-            // Only one highlight runs at a time; calls made during a running highlight are ignored
-            // along with their onComplete.
+            // Only one highlight runs at a time; a call made during a running highlight is not
+            // animated, and its onComplete runs at once.
             if (_tween != null)
             {
+                onComplete?.Invoke();
                 return;
             }
             

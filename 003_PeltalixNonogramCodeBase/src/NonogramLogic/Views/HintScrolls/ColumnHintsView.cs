@@ -43,7 +43,7 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Views.HintScrolls
         /// back up.
         /// </summary>
         protected override bool NeedChangePosition(Vector4 overflow) =>
-            overflow.w >= 0 || overflow.w < 0 && _viewport.anchoredPosition.y < _startPosition.y;
+            overflow.w > 0 || overflow.w < 0 && _viewport.anchoredPosition.y < _startPosition.y;
 
 
         protected override float GetSizeOfHint()

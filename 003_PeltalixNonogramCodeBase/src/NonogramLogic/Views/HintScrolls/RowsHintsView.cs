@@ -40,7 +40,7 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Views.HintScrolls
         /// slides back left.
         /// </summary>
         protected override bool NeedChangePosition(Vector4 overflow) =>
-            overflow.x >= 0 || overflow.x < 0 && _viewport.anchoredPosition.x > _startPosition.x;
+            overflow.x > 0 || overflow.x < 0 && _viewport.anchoredPosition.x > _startPosition.x;
 
         protected override float GetSizeOfHint()
         {

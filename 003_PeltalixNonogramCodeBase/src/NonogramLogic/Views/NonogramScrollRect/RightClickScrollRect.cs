@@ -134,6 +134,11 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Views.NonogramScrollRect
                                 eventData.position - _initialTouchPositions[eventData.pointerId];
                         }
                     }
+                    else
+                    {
+                        // A finger first tracked here starts from where it is now.
+                        _previousTouchPositions[eventData.pointerId] = eventData.position;
+                    }
 
                     _activeTouches[eventData.pointerId] = eventData.position;
                 }
@@ -154,15 +159,16 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Views.NonogramScrollRect
 
                 Vector2 zoomDelta = currentTouchesCenter - previousTouchesCenter;
 
+                // This must be set before the move and even when nothing moved, since the
+                // single-pointer path and the snap maths both read it.
+                _lastPointerPosition = currentTouchesCenter;
+
                 if (zoomDelta.magnitude > MOVEMENT_THRESHOLD)
                 {
                     Vector2 delta = zoomDelta;
                     MoveContentWithSnapping(delta);
                 }
 
-                // This must be set even when nothing moved, since the single-pointer path and the
-                // snap maths both read it.
-                _lastPointerPosition = currentTouchesCenter;
                 return;
             }
 

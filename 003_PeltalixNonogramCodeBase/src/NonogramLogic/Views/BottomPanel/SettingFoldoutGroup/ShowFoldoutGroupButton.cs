@@ -82,7 +82,8 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Views.BottomPanel.SettingFold
         private void CloseSettings()
         {
             _openSettingsImage.transform.localScale = Vector3.one;
-            // The popup is hidden only once the collapse finishes.
+            // The popup is hidden only once the collapse finishes; a running open tween is stopped.
+            _tween?.Stop();
             _tween = PeltalixTween.ToFloat(_settingPopup.spacing, SettingPopupSpacingDefault, 0.15f)
                 .OnUpdate(f => { _settingPopup.spacing = f;})
                 .OnComplete(() => { _settingPopup.gameObject.SetActive(false); });

@@ -58,7 +58,10 @@ namespace Peltalix.Nonogram.Plugins.Android
 				// Read the image file and create a Texture2D
 				byte[] fileData = File.ReadAllBytes(imagePath);
 				Texture2D texture = new Texture2D(2, 2); // size will be adjusted when loading
-				texture.LoadImage(fileData);
+				if (!texture.LoadImage(fileData))
+				{
+					throw new InvalidDataException("The file is not a PNG or JPEG image");
+				}
 
 				// Success - notify subscribers
 				OnImageLoaded?.Invoke(texture);
