@@ -153,6 +153,10 @@ public class ToolsTests
         EngineHost.RunSeconds(1);
         Assert.Equal(10, completed);
         Assert.Equal(stoppedAt, value);
+        loud = 0f.ToFloat(1, 0.1f).OnComplete(() => completed += 10);
+        EngineHost.RunSeconds(0.2f);
+        loud.Stop(true);
+        Assert.Equal(20, completed);
     }
 
     [Fact]
@@ -176,12 +180,18 @@ public class ToolsTests
         Near(1.5f, text.transform.localScale.x, 0.05f);
         Near(0.5f, label.color.a, 0.05f);
         EngineHost.RunSeconds(0.3f);
+        text.Stop(true);
 
         Assert.Equal(1, done);
         Assert.Equal(new Vector3(100, 300, 0), text.transform.position);
         Assert.True(text.Free && !text.gameObject.activeSelf);
         Assert.Same(text, spawner.SpawnText(settings));
         Assert.True(text.gameObject.activeSelf);
+        // A second use that sets only an end position keeps nothing of the first.
+        text.SetStartLocalScale(Vector3.one).SetEndUIPosition(Vector3.zero).SetDuration(0.1f).Play();
+        EngineHost.RunSeconds(0.2f);
+        Assert.Equal(1, done);
+        Assert.Equal(Vector3.one, text.transform.localScale);
     }
 
     [Fact]
@@ -221,6 +231,12 @@ public class ToolsTests
         Assert.Equal(new[] { new Vector2(row1, 5), new Vector2(row1 + 110, 5), new Vector2(row2, 75), new Vector2(row2 + 110, 75) },
             children.Select(TopLeft));
         Assert.Equal(new Vector2(50, 30), children[3].sizeDelta);
+        Assert.Equal(130, LayoutUtility.GetPreferredHeight(box));
+        // Children hidden while the box is folded to no height come back when it opens again.
+        box.sizeDelta = new Vector2(300, 0);
+        EngineHost.Frame();
+        box.sizeDelta = new Vector2(300, 500);
+        EngineHost.RunFrames(2);
         Assert.Equal(130, LayoutUtility.GetPreferredHeight(box));
     }
 

@@ -128,6 +128,7 @@ namespace Peltalix.Tools.Tween
         protected Action _onUpdate;
         protected Action _onComplete;
         private Coroutine _coroutine;
+        private bool _finished;
 
         protected Tween(float duration)
         {
@@ -171,15 +172,17 @@ namespace Peltalix.Tools.Tween
         {
             StartTime = Time.time;
             _onStart?.Invoke();
+            _finished = false;
             // StartCoroutine runs Run up to its first yield immediately, so the first value is
-            // written inside this call.
-            _coroutine = PeltalixTweenCore.Core.StartCoroutine(Run());
+            // written inside this call. After quit there is no host and the tween is skipped.
+            _coroutine = PeltalixTweenCore.Core?.StartCoroutine(RunToEnd());
             return this;
         }
 
         public void Stop(bool invokeOnComplete = false)
         {
-            if (_coroutine != null)
+            // A tween that has already finished raised OnComplete then, so it is not raised again.
+            if (_coroutine != null && !_finished)
             {
                 // Once the host is gone after quit, Stop does nothing and OnComplete is not
                 // raised.
@@ -202,5 +205,16 @@ namespace Peltalix.Tools.Tween
         /// _onComplete themselves.
         /// </summary>
         protected abstract IEnumerator Run();
+
+        // Runs Run to its end and marks the tween finished.
+        private IEnumerator RunToEnd()
+        {
+            IEnumerator run = Run();
+            while (run.MoveNext())
+            {
+                yield return run.Current;
+            }
+            _finished = true;
+        }
     }
 }

@@ -34,10 +34,13 @@ namespace Peltalix.Tools.Tween.Text
 
         public void StartUse()
         {
-            // Only duration and end position are cleared; end scale, end colour, easing and
-            // callback carry over from the previous use.
+            // Every end setting, easing and callback of the previous use is cleared.
             _duration = null;
             _endPosition = null;
+            _endLocalScale = null;
+            _endColor = null;
+            _onComplete = null;
+            _easy = Easy.Linear;
 
             gameObject.SetActive(true);
             Free = false;
@@ -165,8 +168,8 @@ namespace Peltalix.Tools.Tween.Text
 
         public void Stop(bool invokeOnComplete = false)
         {
-            // The callback runs before the tweens are stopped.
-            if (invokeOnComplete)
+            // The callback runs before the tweens are stopped, and not again on a freed label.
+            if (invokeOnComplete && !Free)
             {
                 _onComplete?.Invoke();
             }

@@ -90,11 +90,12 @@ namespace Peltalix.Tools.Tween.TweenRealisation
                 _onUpdate?.Invoke();
                 yield return null;
             }
-            // Final snap so every part that was set ends exactly on its target.
-            if (_endPosition.HasValue) _target.position = _endPosition.Value;
-            if (_endLocalPosition.HasValue) _target.localPosition = _endLocalPosition.Value;
-            if (_endRotation.HasValue) _target.rotation = _endRotation.Value;
-            if (_endScale.HasValue) _target.localScale = _endScale.Value;
+            // Final snap so every part that was set ends exactly on its target; a destroyed target
+            // is skipped, as in the loop, so OnComplete is still raised.
+            if (_endPosition.HasValue && _target != null) _target.position = _endPosition.Value;
+            if (_endLocalPosition.HasValue && _target != null) _target.localPosition = _endLocalPosition.Value;
+            if (_endRotation.HasValue && _target != null) _target.rotation = _endRotation.Value;
+            if (_endScale.HasValue && _target != null) _target.localScale = _endScale.Value;
             _onComplete?.Invoke();
         }
     }

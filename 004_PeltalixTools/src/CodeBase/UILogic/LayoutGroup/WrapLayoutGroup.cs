@@ -53,6 +53,8 @@ namespace CodeBase.UILogic.LayoutGroup
 
 		float _calculatedHeight = 0;
 		List<Vector2> _childPositions = new List<Vector2>();
+		// Children this group hid for falling outside the rect.
+		List<LayoutElement> _hiddenElements = new List<LayoutElement>();
 
 		private float AvailableWidth
 		{
@@ -69,6 +71,18 @@ namespace CodeBase.UILogic.LayoutGroup
 
 		public override void CalculateLayoutInputHorizontal()
 		{
+			// Hidden children take part again, measured at their own size, so they come back
+			// once the rect has room for them.
+			foreach (LayoutElement hidden in _hiddenElements)
+			{
+				if (hidden != null)
+				{
+					hidden.ignoreLayout = false;
+					hidden.preferredWidth = -1;
+					hidden.preferredHeight = -1;
+				}
+			}
+			_hiddenElements.Clear();
 			base.CalculateLayoutInputHorizontal();
 			CalculateLayout();
 		}
@@ -129,7 +143,7 @@ namespace CodeBase.UILogic.LayoutGroup
 				}
 
 				// A child counts as visible when any part of it overlaps the rect's height; others
-				// are excluded from layout and given zero preferred size.
+				// are excluded from layout and given zero preferred size until the next pass.
 				bool fitsInRect = ((childPos.y + childHeight) > 0 && childPos.y < rectTransform.rect.height);
 				LayoutElement element = child.GetComponent<LayoutElement>();
 				if (!element)
@@ -151,6 +165,7 @@ namespace CodeBase.UILogic.LayoutGroup
 				{
 					element.preferredWidth = 0;
 					element.preferredHeight = 0;
+					_hiddenElements.Add(element);
 				}
 			}
 		}
