@@ -60,6 +60,15 @@ public class MenuEffectsTests
         EngineHost.RunSeconds(0.5f);
         Assert.Equal(1, group.alpha);
         Assert.Equal(rest, screen.anchoredPosition);
+
+        // Shown again mid-slide, it still comes to rest in its place.
+        screen.gameObject.SetActive(false);
+        screen.gameObject.SetActive(true);
+        EngineHost.RunFrames(5);
+        screen.gameObject.SetActive(false);
+        screen.gameObject.SetActive(true);
+        EngineHost.RunSeconds(0.6f);
+        Assert.Equal(rest, screen.anchoredPosition);
     }
 
     // The mouse pressed and released at a screen point, as a tap.

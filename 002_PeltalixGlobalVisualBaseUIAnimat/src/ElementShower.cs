@@ -22,6 +22,7 @@ namespace Peltalix.GlobalVisual.BaseUIAnimation.Buttons
         [SerializeField] private Easy _easy;
         private Tween _alphaTween;
         private Tween _moveTween;
+        private Vector2 _restPosition;
 
         private void Start()
         {
@@ -34,21 +35,22 @@ namespace Peltalix.GlobalVisual.BaseUIAnimation.Buttons
 
         private void Play()
         {
+            // Read before the offset is added, so the move tween returns the element to where it
+            // stood when Play ran; a move still running keeps the resting place it was heading to.
+            Vector2 startPosition = _moveTween != null ? _restPosition : _rectTransform.anchoredPosition;
             // Stop earlier tweens so they stop writing alpha and position during this run.
             _alphaTween?.Stop();
             _moveTween?.Stop();
             _canvasGroup.alpha = 0;
-            // Read before the offset is added, so the move tween returns the element to where it
-            // stood when Play ran.
-            Vector2 startPosition = _rectTransform.anchoredPosition;
-            _rectTransform.anchoredPosition += _offset;
+            _restPosition = startPosition;
+            _rectTransform.anchoredPosition = startPosition + _offset;
 
             _alphaTween = _canvasGroup.alpha.ToFloat(1, _duration).OnUpdate(v =>
             {
                 if (_canvasGroup != null) _canvasGroup.alpha = v;
             }).SetEasy(_easy);
 
-            _moveTween = _rectTransform.ToAnchorMove(startPosition,_duration).SetEasy(_easy);
+            _moveTween = _rectTransform.ToAnchorMove(startPosition,_duration).SetEasy(_easy).OnComplete(() => _moveTween = null);
         }
 
     }
