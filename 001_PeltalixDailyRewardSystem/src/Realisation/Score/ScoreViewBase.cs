@@ -48,7 +48,7 @@ namespace Peltalix.DailyRewardSystem.Realisation.Score
         {
             // Stops a running count so two quick changes do not animate the same text at once.
             _tween?.Stop();
-            // Counts the text to the new total over the value 2 with EaseInOutBack easing.
+            // Counts the text to the new total over 2 seconds with EaseInOutBack easing.
             _tween = PeltalixTween.ToTextCounter(ScoreText, score, 2)
                 .SetEasy(Easy.EaseInOutBack);
         }

@@ -62,15 +62,15 @@ namespace Peltalix.DailyRewardSystem.Realisation.Views
         }
 
         /// <summary>
-        /// numDays is the zero-based day index; the label shows it plus one, so index 0 reads "DAY
+        /// dayIndex is zero-based; the label shows it plus one, so index 0 reads "DAY
         /// 1".
         /// </summary>
-        public void Initialize(Day day, int numDays, RewardState state)
+        public void Initialize(Day day, int dayIndex, RewardState state)
         {
             _day = day;
-            _dayIndex = numDays;
+            _dayIndex = dayIndex;
 
-            _numberOfDay.SetText($"DAY {numDays + 1}");
+            _numberOfDay.SetText($"DAY {dayIndex + 1}");
 
             // Old reward icons are removed first, so a redraw after claiming does not double them.
             foreach (Transform child in _rewardParent)

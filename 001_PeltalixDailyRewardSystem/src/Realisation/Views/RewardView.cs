@@ -15,12 +15,12 @@ namespace Peltalix.DailyRewardSystem.Realisation.Views
         private TMP_Text _amount;
 
         [Inject]
-        private RewardViewRepository _rewardViews;
+        private RewardViewRepository _rewardViewRepository;
 
         public void Initialize(Reward reward)
         {
             // The icon is looked up by the reward's runtime type, not taken from reward.Preview.
-            _preview.sprite = _rewardViews.GetSprite(reward.GetType());
+            _preview.sprite = _rewardViewRepository.GetSprite(reward.GetType());
             _amount.text = reward.Amount.ToString();
         }
     }
