@@ -177,8 +177,8 @@ namespace CodeBase.UILogic.LayoutGroup
 			float xPos = padding.left;
 			float yPos = padding.top;
 			float tallestChild = 0;
-			List<int> rowMaxIndices = new List<int>();
 			List<int> rowStartIndices = new List<int>();
+			List<int> rowEndIndices = new List<int>();
 			List<float> rowTotalWidths = new List<float>();
 			List<float> rowTotalHeights = new List<float>();
 
@@ -202,10 +202,8 @@ namespace CodeBase.UILogic.LayoutGroup
 				// wider than the rect still gets a row of its own and no empty row is made.
 				if (xPos + childWidth + padding.right > rectTransform.rect.width && xPos > padding.left)
 				{
-					rowMaxIndices.Add(rowStartIndex);
-					// rowMaxIndices holds each row's first child index and rowStartIndices its
-					// last (inclusive), so the alignment pass reads them that way round.
-					rowStartIndices.Add(i - 1);
+					rowStartIndices.Add(rowStartIndex);
+					rowEndIndices.Add(i - 1);
 					// Drops the trailing spacing; widths 100 and 50 with spacing 10 give 170
 					// accumulated and 160 stored.
 					rowTotalWidths.Add(rowTotalWidth - _spacing.x);
@@ -227,16 +225,16 @@ namespace CodeBase.UILogic.LayoutGroup
 			// padding.top plus padding.bottom.
 			if (rowStartIndex < count)
 			{
-				rowMaxIndices.Add(rowStartIndex);
-				rowStartIndices.Add(count - 1);
+				rowStartIndices.Add(rowStartIndex);
+				rowEndIndices.Add(count - 1);
 				rowTotalWidths.Add(rowTotalWidth - _spacing.x);
 				rowTotalHeights.Add(tallestChild);
 			}
 
-			for (int i = 0; i < rowMaxIndices.Count; i++)
+			for (int i = 0; i < rowStartIndices.Count; i++)
 			{
-				int rowStart = rowMaxIndices[i];
-				int rowEnd = rowStartIndices[i];
+				int rowStart = rowStartIndices[i];
+				int rowEnd = rowEndIndices[i];
 				float rowWidth = rowTotalWidths[i];
 				float emptySpace = 0.0f;
 
