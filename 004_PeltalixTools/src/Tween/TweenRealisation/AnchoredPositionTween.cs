@@ -10,12 +10,12 @@ namespace Peltalix.Tools.Tween.TweenRealisation
         /// <summary>
         /// A null target reads as zero and ignores writes, so a missing target does not throw.
         /// </summary>
-        protected override Vector2 GetValue() => _target != null ? ((RectTransform)_target).anchoredPosition : Vector2.zero;
+        protected override Vector2 GetValue() => _target != null ? _target.anchoredPosition : Vector2.zero;
 
         protected override void SetValue(Vector2 value)
         {
             if (_target != null)
-                ((RectTransform)_target).anchoredPosition = value;
+                _target.anchoredPosition = value;
         }
     }
 }

@@ -35,9 +35,7 @@ namespace Peltalix.Tools.Tween.TweenRealisation.BaseTweens
             while (Time.time - StartTime < Duration || _cycle)
             {
                 float t = (Time.time - StartTime) / Duration;
-                float easedT = 0;
-
-                easedT = EaseType != Easy.EasePingPong ?
+                float easedT = EaseType != Easy.EasePingPong ?
                     EasyLogic.ApplyEase(EaseType, t) :
                     EasyLogic.ApplyEase(EaseType, Time.time - StartTime, 1);
 
