@@ -16,14 +16,14 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 18-21: custom puzzles (create popup, gallery picture, creating mode, custom list), through the start.
+// Custom puzzles (create popup, gallery picture, creating mode, custom list), through the start.
 public class CustomPuzzleTests
 {
     private static readonly Color32 Black = new Color32(0, 0, 0, 255);
     private static readonly Color32 White = new Color32(255, 255, 255, 255);
 
     [Fact]
-    public void Job18_CreateChecksNameClampsSizesAndOpensTheCreatingGrid()
+    public void CreateChecksNameClampsSizesAndOpensTheCreatingGrid()
     {
         var game = new Game();
         string popup = game.Run("click CreateButton", "click GenerateButton", "wait 1", "show CreateCustomNonogramPopupPanel");
@@ -50,7 +50,7 @@ public class CustomPuzzleTests
     }
 
     [Fact]
-    public void Job19_GalleryPictureShowsIsRemovableAndBecomesCells()
+    public void GalleryPictureShowsIsRemovableAndBecomesCells()
     {
         var game = new Game();
         string square = Png(40, 40, (x, y) => x >= 10 && x < 30 && y >= 10 && y < 20 ? Black : White);
@@ -84,7 +84,7 @@ public class CustomPuzzleTests
     }
 
     [Fact]
-    public void Job19_IosAndWindowsHandlersReportNoSupportIosDecodesBase64()
+    public void IosAndWindowsHandlersReportNoSupportIosDecodesBase64()
     {
         new Game();
         var errors = new List<string>();
@@ -104,7 +104,7 @@ public class CustomPuzzleTests
 
     // Also the save rule: the two-colour puzzle is read back from PlayerPrefs after a restart.
     [Fact]
-    public void Job20_PaintEditColoursAndSaveWithHintsFromTheGrid()
+    public void PaintEditColoursAndSaveWithHintsFromTheGrid()
     {
         var game = new Game();
         game.Run("click CreateButton", "type NameInput Mine", "type WidthInput 3", "type HeightInput 2", "click GenerateButton", "wait 1");
@@ -138,7 +138,7 @@ public class CustomPuzzleTests
     }
 
     [Fact]
-    public void Job20_DeletingTheFirstColourMovesLaterCellsDownWithTheirColour()
+    public void DeletingTheFirstColourMovesLaterCellsDownWithTheirColour()
     {
         var game = new Game();
         game.Run("click CreateButton", "type NameInput Two", "type WidthInput 2", "type HeightInput 1", "click GenerateButton", "wait 1",
@@ -151,7 +151,7 @@ public class CustomPuzzleTests
     }
 
     [Fact]
-    public void Job21_CustomListEditsDuplicatesAndDeletesAfterConfirmation()
+    public void CustomListEditsDuplicatesAndDeletesAfterConfirmation()
     {
         var game = new Game();
         game.Run("click CreateButton", "type NameInput Mine", "type WidthInput 3", "type HeightInput 2", "click GenerateButton", "wait 1",

@@ -8,11 +8,11 @@ using TMPro;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Job 5: the daily reward panel, claims, score counters and the cycle rules, through the start.
+// The daily reward panel, claims, score counters and the cycle rules, through the start.
 public class DailyRewardTests
 {
     [Fact]
-    public void Job5_Day1IsOfferedClaimedIntoTheCountersAndDay2ComesNextDay()
+    public void Day1IsOfferedClaimedIntoTheCountersAndDay2ComesNextDay()
     {
         var game = new Game();
         string days = game.Run("show Days");

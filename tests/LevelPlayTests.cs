@@ -6,13 +6,13 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 8-12: playing a level (field, paint, auto-close, trivial lines, mistakes) through the start.
+// Playing a level (field, paint, auto-close, trivial lines, mistakes) through the start.
 public class LevelPlayTests
 {
     private const string Tan = "C5B490";
 
     [Fact]
-    public void Job8_FieldShowsHintsPerLineSeparatorsAndPreview()
+    public void FieldShowsHintsPerLineSeparatorsAndPreview()
     {
         var game = new Game();
         // Apple 10x10, two colours: hints listed nearest the grid first.
@@ -36,7 +36,7 @@ public class LevelPlayTests
     }
 
     [Fact]
-    public void Job9_TapAndDragPaintEraserErasesSwitchCrossesHintToggles()
+    public void TapAndDragPaintEraserErasesSwitchCrossesHintToggles()
     {
         var game = new Game();
         game.Run("click Card_Small", "click Level_2", "wait 1");
@@ -53,7 +53,7 @@ public class LevelPlayTests
     }
 
     [Fact]
-    public void Job10_MatchedRowAndColumnGetFreeCellsAndHintsCrossed()
+    public void MatchedRowAndColumnGetFreeCellsAndHintsCrossed()
     {
         Game game = Heart();
         game.Run("tap Cell_1_0", "tap Cell_3_0");
@@ -67,7 +67,7 @@ public class LevelPlayTests
     }
 
     [Fact]
-    public void Job10_CrossedCellTheSolutionFillsKeepsTheLineOpen()
+    public void CrossedCellTheSolutionFillsKeepsTheLineOpen()
     {
         Game game = Heart();
         game.Run("click DrawSwitch", "tap Cell_2_4", "click DrawSwitch", "drag Cell_2_1 Cell_2_3");
@@ -75,7 +75,7 @@ public class LevelPlayTests
     }
 
     [Fact]
-    public void Job11_TrivialLinesPopupFillsLinesWithOnePlacement()
+    public void TrivialLinesPopupFillsLinesWithOnePlacement()
     {
         var game = new Game();
         Assert.Contains("TrivialLinesPopup", game.Run("click Card_Tinny", "click Level_2", "wait 1", "show Windows"));
@@ -87,7 +87,7 @@ public class LevelPlayTests
     }
 
     [Fact]
-    public void Job12_MistakesPopupAfterDelayHighlightFixesDontShowHoldsBack()
+    public void MistakesPopupAfterDelayHighlightFixesDontShowHoldsBack()
     {
         Game game = Heart();
         game.Run("click SettingsFoldout", "click SettingsButton", "type MistakesDelayInput 1", "click SettingsClose");
@@ -105,7 +105,7 @@ public class LevelPlayTests
     }
 
     [Fact]
-    public void Job12_HighlightedMistakesStayFixedAfterLeaving()
+    public void HighlightedMistakesStayFixedAfterLeaving()
     {
         Game game = Heart();
         game.Run("click SettingsFoldout", "click SettingsButton", "type MistakesDelayInput 1", "click SettingsClose");

@@ -10,14 +10,14 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 13-16: hints, undo, save and resume, win, through the start.
+// Hints, undo, save and resume, win, through the start.
 public class LevelProgressTests
 {
     private const string Heart = "725d878c-f1bb-4529-b541-5dc97219c4d1";
     private const string House = "e91a02b1-746e-4f7a-93aa-9ccb1041db36";
 
     [Fact]
-    public void Job13_HintRevealsThreeSolutionCellsCountsDownSavedAndStopsAtZero()
+    public void HintRevealsThreeSolutionCellsCountsDownSavedAndStopsAtZero()
     {
         var game = new Game();
         string[] open = { "click Card_Small", "click Level_1", "wait 1", "click HideLinesButton" };
@@ -38,7 +38,7 @@ public class LevelProgressTests
 
     // Tall 2x10: a column run (along x) is longer than the width, so it is skipped, never thrown, and spends no hint.
     [Fact]
-    public void Job13_HintsOnANarrowPuzzleNeverThrowAndASkippedOneIsNotSpent()
+    public void HintsOnANarrowPuzzleNeverThrowAndASkippedOneIsNotSpent()
     {
         var game = new Game();
         string shown = game.Run(new[] { "click CreateButton", "type NameInput Tall", "type WidthInput 2", "type HeightInput 10", "click GenerateButton",
@@ -50,7 +50,7 @@ public class LevelProgressTests
     }
 
     [Fact]
-    public void Job14_UndoRestoresThePreviousBoardAndTurnsOffWhenNothingIsLeft()
+    public void UndoRestoresThePreviousBoardAndTurnsOffWhenNothingIsLeft()
     {
         var game = new Game();
         game.Run("click Card_Tinny", "click Level_1", "wait 1", "click HideLinesButton");
@@ -70,7 +70,7 @@ public class LevelProgressTests
     }
 
     [Fact]
-    public void Job14_UndoAfterHintsAndAStrokeRestoresTheHintedBoard()
+    public void UndoAfterHintsAndAStrokeRestoresTheHintedBoard()
     {
         var game = new Game();
         game.Run("click Card_Tinny", "click Level_2", "wait 1", "click HideLinesButton", "click HintButton", "click HintButton");
@@ -82,7 +82,7 @@ public class LevelProgressTests
     }
 
     [Fact]
-    public void Job15_ExitAndComeBackRestoresTheBoard()
+    public void ExitAndComeBackRestoresTheBoard()
     {
         var game = new Game();
         game.Run("click Card_Tinny", "click Level_1", "wait 1", "click HideLinesButton", "tap Cell_0_1", "click DrawSwitch", "tap Cell_0_0",
@@ -94,7 +94,7 @@ public class LevelProgressTests
     }
 
     [Fact]
-    public void Job16_SolvedBoardIsSavedCompletedShowsThePictureAndNextTakesTheClosestSize()
+    public void SolvedBoardIsSavedCompletedShowsThePictureAndNextTakesTheClosestSize()
     {
         var game = new Game();
         game.Run("click Card_Small", "click Level_1", "wait 1", "click HideLinesButton");

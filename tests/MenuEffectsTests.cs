@@ -5,11 +5,11 @@ using Peltalix.Tests;
 using UnityEngine;
 using Xunit;
 
-// Job 7: the menu's click effect and the main screen's ElementShower, through the start.
+// The menu's click effect and the main screen's ElementShower, through the start.
 public class MenuEffectsTests
 {
     [Fact]
-    public void Job7_TapOffUiSpawnsAnEffectThatGrowsShrinksAndGoes()
+    public void TapOffUiSpawnsAnEffectThatGrowsShrinksAndGoes()
     {
         new Game();
         var handler = Object.FindObjectOfType<FreeClickHandler>();
@@ -43,7 +43,7 @@ public class MenuEffectsTests
     }
 
     [Fact]
-    public void Job7_MainScreenFadesAndSlidesInWhenShown()
+    public void MainScreenFadesAndSlidesInWhenShown()
     {
         var game = new Game();
         var screen = (RectTransform)Object.FindObjectOfType<ElementShower>().transform;

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The issue's path (menu, level list, level, paint, win, back) and jobs 1-3, through the start.
+// The path (menu, level list, level, paint, win, back), the cards, the level list and a level start, through the start.
 public class MenuTests
 {
     // Heart (Tinny's Level_1) painted column by column, then back to the menu by the win popup.
@@ -16,7 +16,7 @@ public class MenuTests
     };
 
     [Fact]
-    public void IssuePath_CardLevelPaintWinAndBackShowsThePicture()
+    public void CardLevelPaintWinAndBackShowsThePicture()
     {
         var game = new Game();
         Assert.Contains("CategoryName \"Tinny\"", game.Run("show MainScreen"));
@@ -31,7 +31,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job1_OneCardPerNonEmptyBucketOpensItsLevels()
+    public void OneCardPerNonEmptyBucketOpensItsLevels()
     {
         var game = new Game();
         Assert.Equal(new[] { "Card_Tinny", "Card_Small", "Card_Normal" }, Children("Categories"));
@@ -46,7 +46,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job2_ItemsShowQuestionMarkThenProgressAndBackReturns()
+    public void ItemsShowQuestionMarkThenProgressAndBackReturns()
     {
         var game = new Game();
         game.Run("click Card_Tinny");
@@ -67,7 +67,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job3_ShadeFadesInThenTheLevelLoadsWithThatPuzzle()
+    public void ShadeFadesInThenTheLevelLoadsWithThatPuzzle()
     {
         var game = new Game();
         game.Run("click Card_Small");

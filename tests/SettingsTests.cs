@@ -2,11 +2,11 @@ using Peltalix.Tests;
 using UnityEngine;
 using Xunit;
 
-// Job 4: the settings window from the menu and the level, saved and read back, help tooltips.
+// The settings window from the menu and the level, saved and read back, help tooltips.
 public class SettingsTests
 {
     [Fact]
-    public void Job4_MenuSettingsAreSavedAndReadBackAfterRestart()
+    public void MenuSettingsAreSavedAndReadBackAfterRestart()
     {
         var game = new Game();
         string window = game.Run("click SettingsButton", "click ShowMistakesToggle", "show SettingsWindowPanel");
@@ -28,7 +28,7 @@ public class SettingsTests
     }
 
     [Fact]
-    public void Job4_LevelSettingsButtonOpensWindowHelpOpensTooltip()
+    public void LevelSettingsButtonOpensWindowHelpOpensTooltip()
     {
         var game = new Game();
         game.Run("click Card_Tinny", "click Level_1", "wait 1", "click HideLinesButton", "click SettingsFoldout");

@@ -8,11 +8,11 @@ using Peltalix.Tests;
 using UnityEngine;
 using Xunit;
 
-// Job 6: the online time from the time service (stubs/TimeApi) with its fallback.
+// The online time from the time service (stubs/TimeApi) with its fallback.
 public class TimeSourceTests
 {
     [Fact]
-    public void Job6_TheTimeServiceFallingBackToDeviceUtc()
+    public void TheTimeServiceFallingBackToDeviceUtc()
     {
         int port = FreePort();
         new Thread(() => Peltalix.TimeApi.Program.Main(new[] { port.ToString() })) { IsBackground = true }.Start();

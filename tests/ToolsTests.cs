@@ -15,7 +15,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 22-25 on the stand-in: tweens (popup and window slide through the start), animated text, wrap layout, helpers.
+// On the stand-in: tweens (popup and window slide through the start), animated text, wrap layout, helpers.
 public class ToolsTests
 {
     private readonly List<string> _log = new List<string>();
@@ -30,7 +30,7 @@ public class ToolsTests
         Enum.GetValues(typeof(Easy)).Cast<Easy>().Where(e => e != Easy.EasePingPong).Select(e => new object[] { e });
 
     [Fact]
-    public void Job22_EveryTweenEntryReachesItsEnd()
+    public void EveryTweenEntryReachesItsEnd()
     {
         Transform t = new GameObject("T").transform;
         Transform other = new GameObject("O").transform;
@@ -62,7 +62,7 @@ public class ToolsTests
     }
 
     [Fact]
-    public void Job22_PopupScalesAndTheLevelListSlidesInTheGame()
+    public void PopupScalesAndTheLevelListSlidesInTheGame()
     {
         var game = new Game();
         Transform panel = Game.Find("SettingsWindowPanel").transform;
@@ -160,7 +160,7 @@ public class ToolsTests
     }
 
     [Fact]
-    public void Job23_SpawnerPoolsAPlayedLabel()
+    public void SpawnerPoolsAPlayedLabel()
     {
         Transform canvas = Canvas();
         var spawner = new AnimatedTextSpawner(LabelPrefab());
@@ -216,7 +216,7 @@ public class ToolsTests
     [InlineData(TextAnchor.UpperLeft, 10, 10)]
     [InlineData(TextAnchor.MiddleCenter, 45, 70)]
     [InlineData(TextAnchor.LowerRight, 80, 130)]
-    public void Job24_WrapLayoutWrapsChildrenIntoAlignedRows(TextAnchor alignment, float row1, float row2)
+    public void WrapLayoutWrapsChildrenIntoAlignedRows(TextAnchor alignment, float row1, float row2)
     {
         RectTransform box = Ui("Box", Canvas());
         box.sizeDelta = new Vector2(300, 500);
@@ -256,7 +256,7 @@ public class ToolsTests
     }
 
     [Fact]
-    public void Job25_RandomizableValueIsConstantOrInRange()
+    public void RandomizableValueIsConstantOrInRange()
     {
         var value = new RandomizableValue { ConstantValue = 3 };
         Assert.Equal(3, value.GetValue());

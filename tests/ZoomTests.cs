@@ -4,11 +4,11 @@ using Peltalix.Tests;
 using UnityEngine;
 using Xunit;
 
-// Job 17: zoom buttons and the right-button drag move and scale the field, hints follow.
+// Zoom buttons and the right-button drag move and scale the field, hints follow.
 public class ZoomTests
 {
     [Fact]
-    public void Job17_ZoomScalesBetweenLimitsAndRightDragSnapsTo81()
+    public void ZoomScalesBetweenLimitsAndRightDragSnapsTo81()
     {
         var game = new Game();
         game.Run("click Card_Tinny", "click Level_1", "wait 1", "click HideLinesButton");
@@ -39,7 +39,7 @@ public class ZoomTests
     }
 
     [Fact]
-    public void Job17_AHintKeptOverTheGridIsTappedNotTheCellUnderIt()
+    public void AHintKeptOverTheGridIsTappedNotTheCellUnderIt()
     {
         var game = new Game();
         game.Run(new[] { "click Card_Tinny", "click Level_1", "wait 1", "click HideLinesButton" }.Concat(Enumerable.Repeat("click ZoomIn", 10))
