@@ -165,8 +165,7 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Views.NonogramScrollRect
 
                 if (zoomDelta.magnitude > MOVEMENT_THRESHOLD)
                 {
-                    Vector2 delta = zoomDelta;
-                    MoveContentWithSnapping(delta);
+                    MoveContentWithSnapping(zoomDelta);
                 }
 
                 return;
