@@ -157,15 +157,15 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Views.NonogramScrollRect
                 Vector2 currentTouchesCenter = CalculateTouchesCenter();
                 Vector2 previousTouchesCenter = CalculatePreviousTouchesCenter();
 
-                Vector2 zoomDelta = currentTouchesCenter - previousTouchesCenter;
+                Vector2 centerDelta = currentTouchesCenter - previousTouchesCenter;
 
                 // This must be set before the move and even when nothing moved, since the
                 // single-pointer path and the snap maths both read it.
                 _lastPointerPosition = currentTouchesCenter;
 
-                if (zoomDelta.magnitude > MOVEMENT_THRESHOLD)
+                if (centerDelta.magnitude > MOVEMENT_THRESHOLD)
                 {
-                    MoveContentWithSnapping(zoomDelta);
+                    MoveContentWithSnapping(centerDelta);
                 }
 
                 return;
