@@ -27,15 +27,15 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Views.BottomPanel.CreatingBut
 
         private void OnEnable()
         {
-            _button.onClick.AddListener(OnExit);
+            _button.onClick.AddListener(OnOpenCreatePopup);
         }
 
         private void OnDisable()
         {
-            _button.onClick.RemoveListener(OnExit);
+            _button.onClick.RemoveListener(OnOpenCreatePopup);
         }
 
-        private void OnExit()
+        private void OnOpenCreatePopup()
         {
             // The window returned by ShowWindow is initialized with the currently selected
             // nonogram.
