@@ -193,8 +193,8 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Services.Impl
             _highlightedObjects.AddRange(_field.GetColumnByIndexField(cell.Coordinates.x));
             _highlightedObjects.AddRange(_field.GetRowByIndexField(cell.Coordinates.y));
             
-            foreach (var cell1 in _highlightedObjects) 
-                cell1.SetSelectedState(true);
+            foreach (var gridObject in _highlightedObjects) 
+                gridObject.SetSelectedState(true);
         }
         
         private void HighlightLines(HintCanvas hint)
@@ -204,8 +204,8 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Services.Impl
             _highlightedObjects.AddRange(hint.HintType == Data.HintType.Column ? 
                 _field.GetColumnByIndexField(hint.Coordinates.x) : _field.GetRowByIndexField(hint.Coordinates.y));
             
-            foreach (var cell1 in _highlightedObjects) 
-                cell1.SetSelectedState(true);
+            foreach (var gridObject in _highlightedObjects) 
+                gridObject.SetSelectedState(true);
         }
 
         private void ClearHighlightedObjects()
