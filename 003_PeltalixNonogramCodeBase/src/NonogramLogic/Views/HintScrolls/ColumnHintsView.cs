@@ -54,11 +54,11 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Views.HintScrolls
                 var gridPosition = RectTransformUtility.WorldToScreenPoint(_canvas.worldCamera,
                     _gridRect.TransformPoint(new Vector3(0, _gridRect.rect.height / 2f, 0)));
 
-                var canvasRect = RectTransformUtility.WorldToScreenPoint(_canvas.worldCamera,
+                var canvasPosition = RectTransformUtility.WorldToScreenPoint(_canvas.worldCamera,
                     _canvasRect.TransformPoint(new Vector3(0, _canvasRect.rect.height / 2f, 0)));
                 // Screen distance from the grid's top edge to the canvas top, turned into canvas
                 // units by the scale factor; a negative value becomes zero.
-                length = canvasRect.y - gridPosition.y;
+                length = canvasPosition.y - gridPosition.y;
                 length /= _scaleFactor;
 
                 if (length <= 0)

@@ -49,11 +49,11 @@ namespace Peltalix.Nonogram.CodeBase.NonogramLogic.Views.HintScrolls
             {
                 var gridPosition = RectTransformUtility.WorldToScreenPoint(_canvas.worldCamera,
                     _gridRect.TransformPoint(new Vector3(-_gridRect.rect.width / 2f, 0, 0)));
-                var canvasRect = RectTransformUtility.WorldToScreenPoint(_canvas.worldCamera,
+                var canvasPosition = RectTransformUtility.WorldToScreenPoint(_canvas.worldCamera,
                     _canvasRect.TransformPoint(new Vector3(-_canvasRect.rect.width / 2f, 0, 0)));
                 // Screen distance from the canvas left edge to the grid's left edge, in canvas
                 // units; a negative value becomes zero.
-                length = gridPosition.x - canvasRect.x;
+                length = gridPosition.x - canvasPosition.x;
                 length /= _scaleFactor;
 
                 if (length <= 0)
