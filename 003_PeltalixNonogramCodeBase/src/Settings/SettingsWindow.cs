@@ -85,7 +85,7 @@ namespace Peltalix.Nonogram.CodeBase.Settings
 
             // Out-of-range values are rewritten into the field, e.g. 75 becomes 60; the text
             // change re-enters this handler once with a valid value.
-            if (secondsInt < 0 || secondsInt > SecondLimitMax)
+            if (secondsInt < SecondLimitMin || secondsInt > SecondLimitMax)
             {
                 secondsInt = Mathf.Clamp(secondsInt, SecondLimitMin, SecondLimitMax);
                 _enterMistakesDelayInput.text = secondsInt.ToString();

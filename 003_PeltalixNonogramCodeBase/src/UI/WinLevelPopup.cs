@@ -5,6 +5,7 @@ using Peltalix.Nonogram.CodeBase.NonogramLogic.Data;
 using Peltalix.Nonogram.CodeBase.NonogramLogic.Preview;
 using Peltalix.Nonogram.CodeBase.NonogramLogic.Save;
 using Peltalix.Nonogram.CodeBase.NonogramLogic.Services.Api;
+using Peltalix.Nonogram.CodeBase.NonogramLogic.Views.BottomPanel;
 using Peltalix.Nonogram.CodeBase.SharedData;
 using Peltalix.GlobalVisual.Shade;
 using UnityEngine;
@@ -66,7 +67,7 @@ namespace Peltalix.Nonogram.CodeBase.UI
 
 		private void OnMenu()
 		{
-			SceneManager.LoadScene(0);
+			SceneManager.LoadScene((int)SceneType.MainMenu);
 		}
 
 		private void StartNextNonogram()
