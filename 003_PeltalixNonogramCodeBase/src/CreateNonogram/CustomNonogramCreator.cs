@@ -29,10 +29,10 @@ namespace Peltalix.Nonogram.CodeBase.CreateNonogram
         /// </summary>
         public void Save(NonogramData nonogramData)
         {
-            var difference = _customNonogramSaveModel.Data.FirstOrDefault(n => n.Id == nonogramData.Id);
-            if (difference != null)
+            var existing = _customNonogramSaveModel.Data.FirstOrDefault(n => n.Id == nonogramData.Id);
+            if (existing != null)
             {
-                var index = _customNonogramSaveModel.Data.IndexOf(difference);
+                var index = _customNonogramSaveModel.Data.IndexOf(existing);
                 _customNonogramSaveModel.Data[index] = nonogramData;
             }
             else
@@ -57,12 +57,12 @@ namespace Peltalix.Nonogram.CodeBase.CreateNonogram
             var name = reference.Name;
             var id = reference.Id;
 
-            var refer = new NonogramData(grid, listHintsX, listHintsY, reference.Palette)
+            var updated = new NonogramData(grid, listHintsX, listHintsY, reference.Palette)
             {
                 Name = name,
                 Id = id
             };
-            Save(refer);
+            Save(updated);
         }
 
         public void Duplicate(NonogramData reference)
