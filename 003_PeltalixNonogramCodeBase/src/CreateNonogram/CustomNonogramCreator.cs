@@ -54,22 +54,18 @@ namespace Peltalix.Nonogram.CodeBase.CreateNonogram
             var listHintsX = NonogramCreator.GenerateHints(grid, reference.Palette, true);
             var listHintsY = NonogramCreator.GenerateHints(grid, reference.Palette, false);
 
-            var name = reference.Name;
-            var id = reference.Id;
-
             var updated = new NonogramData(grid, listHintsX, listHintsY, reference.Palette)
             {
-                Name = name,
-                Id = id
+                Name = reference.Name,
+                Id = reference.Id
             };
             Save(updated);
         }
 
         public void Duplicate(NonogramData reference)
         {
-            var refName = reference.Name;
             // A fresh Guid makes the copy a new entry instead of overwriting the original.
-            var copy = new NonogramData(reference) { Name = refName + " (Copy)", Id = Guid.NewGuid().ToString() };
+            var copy = new NonogramData(reference) { Name = reference.Name + " (Copy)", Id = Guid.NewGuid().ToString() };
             Save(copy);
         }
 

@@ -53,9 +53,7 @@ namespace Peltalix.Nonogram.CodeBase.CreateNonogram
                     new ColorJsonConverter()
                 }
             };
-            var data = JsonConvert.DeserializeObject<List<NonogramData>>(json, settings);
-
-            return data;
+            return JsonConvert.DeserializeObject<List<NonogramData>>(json, settings);
         }
     }
 }
