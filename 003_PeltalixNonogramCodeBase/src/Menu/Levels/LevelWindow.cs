@@ -50,9 +50,9 @@ namespace Peltalix.Nonogram.CodeBase.Menu.Levels
             _backButton.onClick.RemoveListener(OnBack);
         }
 
-        public void Initialize(List<NonogramData> categories)
+        public void Initialize(List<NonogramData> levels)
         {
-            SpawnLevels(categories);
+            SpawnLevels(levels);
         }
         
         protected void SpawnLevels(List<NonogramData> levels)
