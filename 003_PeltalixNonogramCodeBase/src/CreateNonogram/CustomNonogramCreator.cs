@@ -29,10 +29,10 @@ namespace Peltalix.Nonogram.CodeBase.CreateNonogram
         /// </summary>
         public void Save(NonogramData nonogramData)
         {
-            var difference = _customNonogramSaveModel.Data.FirstOrDefault(n => n.Id == nonogramData.Id);
-            if (difference != null)
+            var existing = _customNonogramSaveModel.Data.FirstOrDefault(n => n.Id == nonogramData.Id);
+            if (existing != null)
             {
-                var index = _customNonogramSaveModel.Data.IndexOf(difference);
+                var index = _customNonogramSaveModel.Data.IndexOf(existing);
                 _customNonogramSaveModel.Data[index] = nonogramData;
             }
             else
@@ -54,22 +54,18 @@ namespace Peltalix.Nonogram.CodeBase.CreateNonogram
             var listHintsX = NonogramCreator.GenerateHints(grid, reference.Palette, true);
             var listHintsY = NonogramCreator.GenerateHints(grid, reference.Palette, false);
 
-            var name = reference.Name;
-            var id = reference.Id;
-
-            var refer = new NonogramData(grid, listHintsX, listHintsY, reference.Palette)
+            var updated = new NonogramData(grid, listHintsX, listHintsY, reference.Palette)
             {
-                Name = name,
-                Id = id
+                Name = reference.Name,
+                Id = reference.Id
             };
-            Save(refer);
+            Save(updated);
         }
 
         public void Duplicate(NonogramData reference)
         {
-            var refName = reference.Name;
             // A fresh Guid makes the copy a new entry instead of overwriting the original.
-            var copy = new NonogramData(reference) { Name = refName + " (Copy)", Id = Guid.NewGuid().ToString() };
+            var copy = new NonogramData(reference) { Name = reference.Name + " (Copy)", Id = Guid.NewGuid().ToString() };
             Save(copy);
         }
 
