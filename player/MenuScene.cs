@@ -30,7 +30,7 @@ namespace Peltalix.Player
     public static class MenuScene
     {
         private static DailyRewardSystemData _rewards;
-        private static RewardViewRepository _rewardViews;
+        private static RewardViewRepository _rewardViewRepository;
         private static CheatsData _cheats;
 
         // The cheats asset (time offset), made once per session as the asset would be.
@@ -256,15 +256,15 @@ namespace Peltalix.Player
 
         private static RewardViewRepository RewardViews()
         {
-            if (_rewardViews == null)
+            if (_rewardViewRepository == null)
             {
-                _rewardViews = ScriptableObject.CreateInstance<RewardViewRepository>();
-                _rewardViews.name = "RewardViewRepository";
-                _rewardViews.SetSprite(typeof(CoinReward), Placeholder("Coin"));
-                _rewardViews.SetSprite(typeof(GemReward), Placeholder("Gem"));
+                _rewardViewRepository = ScriptableObject.CreateInstance<RewardViewRepository>();
+                _rewardViewRepository.name = "RewardViewRepository";
+                _rewardViewRepository.SetSprite(typeof(CoinReward), Placeholder("Coin"));
+                _rewardViewRepository.SetSprite(typeof(GemReward), Placeholder("Gem"));
             }
 
-            return _rewardViews;
+            return _rewardViewRepository;
         }
     }
 }
